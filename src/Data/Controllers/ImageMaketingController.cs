@@ -1,0 +1,381 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.Mvc;
+using NORLENIA.Data.Interfaces;
+using NORLENIA.Data.Models;
+using NORLENIA.MVC.NET.Controllers;
+using NORLENIA.Web.FrameWork.Controllers;
+using NORLENIA.MVC.NET.Models;
+using System.IO;
+using System.Drawing.Imaging;
+using NORLENIA.Data.Models;
+using NORLENIA.Data.Infrastructure;
+using NORLENIA.Data.Infrastructure.Comina;
+using NORLENIA.Utils;
+using MvcPaging;
+using MvcMultiButtonSampleApp;
+
+using System.Web.Mvc;
+using NORLENIA.Core;
+using System.Web;
+using NORLENIA.Data.Models;
+using System.Web.Security;
+using NORLENIA.Data.Interfaces;
+
+using NORLENIA.Data.Helper;
+using NORLENIA.Client.Controllers;
+using NORLENIA.Data.ObjectContextManagement;
+using EFCachingProvider.Caching;
+
+namespace NORLENIA.Data.Controllers
+{
+    /// <summary>
+    /// Admin-only screens for marketing images, with the same class-level authorization as the
+    /// other back-office controllers.
+    /// </summary>
+    [AdminAuthorize]
+    [AjaxAuthorize]
+    public class ImageMaketingController : AdminBaseController
+    {
+        private const int defaultPageSize = 20;
+        private IImageMaketingRepository iamgeRepository;
+        public ImageMaketingController(IImageMaketingRepository iamgeRepository)
+        {
+            this.iamgeRepository = iamgeRepository;
+        }
+        /// <summary>
+        /// No ordering is applied, so list order is whatever the repository returns.
+        /// </summary>
+        private IList<ImageMaketing> ImageList()
+        {
+            return iamgeRepository.GetAll().ToList<ImageMaketing>();
+
+        }
+        [AdminAuthorize]
+        [HttpGet]
+        public ActionResult Index(int? page)
+        {
+
+            // Converts the 1-based page number to the 0-based index ToPagedList expects; a missing
+            // page means the first page.
+            int pageIndex = page.HasValue ? (int)page - 1 : 0;
+            return View(ImageList().ToPagedList(pageIndex, defaultPageSize));
+        }
+        [HttpPost]
+        [AdminAuthorize]
+        public ActionResult Index(string iddelete, string events, int? page)
+        {
+            switch (events)
+            {
+                case "delete":
+                    // Only one id is deleted per post. The success notice is shown even when the
+                    // id was missing or unknown.
+                    if (iddelete != null)
+                    {
+                        // Convert.ToInt32 throws on non-numeric text, unlike ConvertType.ToInt
+                        // used elsewhere.
+                        ImageMaketing model = iamgeRepository.GetById(Convert.ToInt32(iddelete));
+                        if (model != null)
+                        {
+                            TryUpdateModel(model);
+                            iamgeRepository.Delete(model);
+                            iamgeRepository.SaveChanges();
+                        }
+                    }
+                    SuccessNotification(Translate.T("app.validate.message", "delete success!"), true);
+
+                    break;
+            }
+            int pageIndex = page.HasValue ? (int)page - 1 : 0;
+            return View(ImageList().ToList<ImageMaketing>().ToPagedList(pageIndex, defaultPageSize));
+        }
+
+        [AdminAuthorize]
+        [HttpGet]
+        public ActionResult _add()
+        {
+
+            // New items are pre-filled with the next order value from the repository and start
+            // active.
+            return View(new ImageMaketingModels() { OrderId = iamgeRepository.GetOrder(), Status = true });
+
+        }
+        [HttpPost]
+        [AdminAuthorize]
+        [ButtonHandler]
+        public ActionResult _add([Bind(Exclude = "ImageUrl")] ImageMaketingModels model)
+        {
+            string imageurl = null;
+            string folderName = AppGlobalModel.Instance.PathImageVideoImage;
+            string strFilePath = "";
+            if (model.ThumbnailFile != null)
+            {
+                var fileNameReal = Path.GetFileName(model.ThumbnailFile.FileName);
+                // Only the extension is checked, against the decoders installed on the server; the
+                // file content is not inspected.
+                if (!IsImageFileName(fileNameReal))
+                {
+                    ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
+                    return View(model);
+                }
+                var fileName = "";
+                // A new GUID prefix is drawn until the path is free, so an upload never overwrites
+                // an existing file with the same name.
+                do
+                {
+                    fileName = Guid.NewGuid().ToString("N") + fileNameReal;
+                    strFilePath = Server.MapPath(folderName + "/" + fileName);
+                }
+                while (System.IO.File.Exists(strFilePath));
+                model.ThumbnailFile.SaveAs(strFilePath);
+                // The stored URL is the virtual folder path, not the physical path used for
+                // saving.
+                imageurl = string.Format("{0}/{1}", folderName, fileName);
+            }
+
+            // Because binding excludes ImageUrl, a post without a new file ends with a null
+            // ImageUrl and is rejected below, even when editing.
+            model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;           
+            if (model.ImageUrl == null)
+            {
+                ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
+                return View(model);
+            }
+
+
+
+
+
+            // The file is already saved to disk before this check, so an invalid model leaves that
+            // file on disk.
+            if (ModelState.IsValid)
+            {
+                ModelState.Clear();
+                // Id 0 means insert; any other Id updates the existing row.
+                if (model.Id == 0)
+                {
+                    ImageMaketing image = new ImageMaketing
+                    {
+                        Id = model.Id,
+                        Title = model.Title,
+                        ImageUrl = model.ImageUrl,
+                        Description = model.Description,
+                        OrderID = model.OrderId,
+                        Status = model.Status
+                    };
+                    iamgeRepository.Add(image);
+                    iamgeRepository.SaveChanges();
+                    // The generated key is copied back so a second submit of the same form updates
+                    // the row instead of inserting again.
+                    model.Id = image.Id;
+                    SuccessNotification(Translate.T("app.validate.message", "Insert success!"), true);
+                }
+                else
+                {
+                    ImageMaketing image = iamgeRepository.GetById(model.Id);
+                    image.Title = model.Title;
+                    image.ImageUrl = model.ImageUrl;
+                    image.Description = model.Description;
+                    image.OrderID = model.OrderId;
+                    image.Status = model.Status;
+                    iamgeRepository.SaveChanges();
+                    SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
+                }
+
+            }
+
+            return View(model);
+
+        }
+        /// <summary>
+        /// Same save as _add, but on success it returns a blank form for entering the next item.
+        /// </summary>
+        [HttpPost]
+        [AdminAuthorize]
+        [ButtonHandler]
+        public ActionResult _addnew([Bind(Exclude = "ImageUrl")]ImageMaketingModels model)
+        {
+
+
+            if (ModelState.IsValid)
+            {
+                ModelState.Clear();
+                string imageurl = null;
+                string folderName = AppGlobalModel.Instance.PathImageVideoImage;
+                string strFilePath = "";
+                if (model.ThumbnailFile != null)
+                {
+                    var fileNameReal = Path.GetFileName(model.ThumbnailFile.FileName);
+                    if (!IsImageFileName(fileNameReal))
+                    {
+                        ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
+                        return View(model);
+                    }
+                    var fileName = "";
+                    do
+                    {
+                        fileName = Guid.NewGuid().ToString("N") + fileNameReal;
+                        strFilePath = Server.MapPath(folderName + "/" + fileName);
+                    }
+                    while (System.IO.File.Exists(strFilePath));
+                    model.ThumbnailFile.SaveAs(strFilePath);
+                    imageurl = string.Format("{0}/{1}", folderName, fileName);
+                }
+
+                model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;             
+                 
+                if (model.ImageUrl == null)
+                {
+                    ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
+                    return View(model);
+                }
+
+                if (model.Id == 0)
+                {
+                    ImageMaketing image = new ImageMaketing
+                    {
+                        Id = model.Id,
+                        Title = model.Title,
+                        ImageUrl = model.ImageUrl,
+                        Description = model.Description,
+                        OrderID = model.OrderId,
+                        Status = model.Status
+                    };
+                    iamgeRepository.Add(image);
+                    iamgeRepository.SaveChanges();
+                    model.Id = image.Id;
+                    SuccessNotification(Translate.T("app.validate.message", "Insert success!"), true);
+                }
+                else
+                {
+                    ImageMaketing image = iamgeRepository.GetById(model.Id);
+                    image.Title = model.Title;
+                    // OrderID is not copied from the model on this path; TryUpdateModel below
+                    // binds matching request values onto the entity.
+                    image.Id = image.Id;
+                    image.Description = model.Description;
+                    image.Status = model.Status;
+                    image.ImageUrl = model.ImageUrl;
+                    TryUpdateModel(image);
+                    iamgeRepository.SaveChanges();
+                    SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
+                }
+            }
+            ModelState.Clear();
+            // The form is always reset after this post, so entered values are not kept when
+            // validation fails.
+            return View(new ImageMaketingModels() { OrderId = iamgeRepository.GetOrder(), Status = true });
+
+        }
+
+        [HttpGet]
+        [AdminAuthorize]
+        public ActionResult _edit()
+        {
+
+            int id = ConvertType.ToInt(Request.Params["id"]);
+            ImageMaketing model = iamgeRepository.GetById(id);
+
+            // Status and OrderID go through conversions, so null stored values become false and
+            // the ConvertType.ToInt result.
+            return View(new ImageMaketingModels()
+            {
+                Id = model.Id,
+                Title = model.Title,
+                ImageUrl = model.ImageUrl,
+
+                Description = model.Description,
+                Status = Convert.ToBoolean(model.Status),
+                OrderId = ConvertType.ToInt(model.OrderID)
+            });
+
+        }
+        [HttpPost]
+        [AdminAuthorize]
+        public ActionResult _edit([Bind(Exclude = "ImageUrl")]ImageMaketingModels model)
+        {
+            if (ModelState.IsValid)
+            {
+                ModelState.Clear();
+
+                string imageurl = null;
+                string folderName = AppGlobalModel.Instance.PathImageVideoImage;
+                string strFilePath = "";
+                if (model.ThumbnailFile != null)
+                {
+                    var fileNameReal = Path.GetFileName(model.ThumbnailFile.FileName);
+                    if (!IsImageFileName(fileNameReal))
+                    {
+                        ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
+                        return View(model);
+                    }
+                    var fileName = "";
+                    do
+                    {
+                        fileName = Guid.NewGuid().ToString("N") + fileNameReal;
+                        strFilePath = Server.MapPath(folderName + "/" + fileName);
+                    }
+                    while (System.IO.File.Exists(strFilePath));
+                    model.ThumbnailFile.SaveAs(strFilePath);
+                    imageurl = string.Format("{0}/{1}", folderName, fileName);
+                }
+
+
+                model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;               
+                
+                if (model.ImageUrl == null)
+                {
+                    ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
+                    return View(model);
+                }
+                // A detached entity is built with every field taken from the form and handed to
+                // Update, replacing the stored values.
+                ImageMaketing mode = new ImageMaketing
+                {
+                    Id = model.Id,
+                    Title = model.Title,
+                    ImageUrl = model.ImageUrl,
+                    Description = model.Description,
+                    Status = model.Status,
+                    OrderID = model.OrderId
+                };
+                iamgeRepository.Update(mode);
+                iamgeRepository.SaveChanges();
+                SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
+            }
+
+            return View(model);
+
+        }
+
+        /// <summary>
+        /// Accepts a name only when its extension, for example ".png" as "*.png", appears in a
+        /// decoder's semicolon-separated list, compared case-insensitively. A name without an
+        /// extension is rejected.
+        /// </summary>
+        private static bool IsImageFileName(string fileName)
+        {
+            string extension = Path.GetExtension(fileName);
+            if (string.IsNullOrEmpty(extension))
+                return false;
+            string pattern = "*" + extension;
+            return ImageCodecInfo.GetImageDecoders().Any(c => (c.FilenameExtension ?? "").Split(';')
+                .Any(e => string.Equals(e.Trim(), pattern, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        public ActionResult GetImg(int id)
+        {
+
+            // SingleOrDefault returns null for an unknown id, and reading ImageUrl from it then
+            // throws.
+            string ImageUrl = iamgeRepository.GetAll().Where(p => p.Id == id).SingleOrDefault().ImageUrl;
+            // The stored path is sent as-is with a fixed image/jpg content type, whatever the real
+            // format.
+            return File(string.Format("{0}", ImageUrl), "image/jpg");
+
+
+        }
+
+    }
+}

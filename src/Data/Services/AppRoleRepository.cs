@@ -1,0 +1,16 @@
+using System.Linq;
+using NORLENIA.Data.Models;
+using NORLENIA.Data.Interfaces;
+
+namespace NORLENIA.Data.Services
+{
+    public class AppRoleRepository : VDCDBContext<AppRole>, IAppRoleRepository
+    {
+        public AppRole GetByRoleName(string roleName)
+        {
+            // Exact name match: null if none, throws if the name repeats.
+            return GetAll().SingleOrDefault(o => o.RoleName == roleName);
+        }
+
+    }
+}

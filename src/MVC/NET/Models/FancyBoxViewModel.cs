@@ -1,0 +1,36 @@
+using NORLENIA.Data.Models;
+using NORLENIA.MVC.NET.Models;
+using System.ComponentModel.DataAnnotations;
+using MvcPaging;
+using System.Runtime.Serialization;
+using System.Web.Mvc;
+
+namespace NORLENIA.MVC.NET.Models
+{
+    /// <summary>
+    /// Image entry. Name, ImageUrl and LinkUrl must be filled in; IsShow and Content are optional.
+    /// </summary>
+    [KnownType(typeof(FancyBoxViewModel))]
+    public class FancyBoxViewModel
+    {
+        /// <summary>
+        /// Labels use the app.account category, as the category form does.
+        /// </summary>
+        [LocalizedDisplayName("app.account", "ID")]
+        public int id { get; set; }
+        [Required]
+        [LocalizedDisplayName("app.account", "Name")]
+        public string Name { get; set; }
+        [LocalizedDisplayName("app.account", "Image")]
+        [Required]
+        public string ImageUrl { get; set; }
+        [Required]
+        [LocalizedDisplayName("app.account", "Link Image")]
+        public string LinkUrl { get; set; }
+        [LocalizedDisplayName("app.account", "Is show")]
+        public bool IsShow { get; set; }
+        [LocalizedDisplayName("app.account", "Content")]
+        public string Content { get; set; }
+
+    }
+}
