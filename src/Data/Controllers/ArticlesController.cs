@@ -15,7 +15,6 @@ using NORLENIA.MVC.NET.Controllers;
 using NORLENIA.MVC.NET.Models;
 using NORLENIA.Utils;
 using NORLENIA.Web.FrameWork.Controllers;
-using NORLENIA.Web.FrameWork.Utils;
 
 namespace NORLENIA.Data.Controllers
 {

@@ -7,23 +7,16 @@ using NORLENIA.Data.Models;
 using NORLENIA.MVC.NET.Controllers;
 using NORLENIA.Web.FrameWork.Controllers;
 using NORLENIA.MVC.NET.Models;
-using NORLENIA.Data.Infrastructure.Comina;
-using NORLENIA.Data.Helper;
 using NORLENIA.Data.ObjectContextManagement;
 using NORLENIA.Utils;
 using MvcPaging;
 
 using System.Web.Mvc;
-using NORLENIA.Core;
 using System.Web;
 using NORLENIA.Data.Models;
 using System.Web.Security;
 using NORLENIA.Data.Interfaces;
 
-using NORLENIA.Data.Helper;
-using NORLENIA.Client.Controllers;
-using NORLENIA.Data.Infrastructure;
-using NORLENIA.Data.Infrastructure.Comina;
 
 namespace NORLENIA.Data.Controllers
 {

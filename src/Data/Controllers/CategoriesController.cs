@@ -7,7 +7,6 @@ using MvcMultiButtonSampleApp;
 using NORLENIA.Data.Interfaces;
 using NORLENIA.Data.Models;
 using NORLENIA.Data.ViewModels;
-using NORLENIA.Data.Repositories;
 using NORLENIA.Utils;
 using NORLENIA.Data.ObjectContextManagement;
 using NORLENIA.MVC.NET;

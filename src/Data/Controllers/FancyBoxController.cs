@@ -8,9 +8,7 @@ using System.Web.Security;
 using NORLENIA.Web.FrameWork.Controllers;
 using NORLENIA.Data.Interfaces;
 using NORLENIA.Data.Models;
-using NORLENIA.Data.Common;
 using NORLENIA.Utils;
-using NORLENIA.Data.Models.Enumerations;
 
 namespace NORLENIA.Data.Controllers
 {

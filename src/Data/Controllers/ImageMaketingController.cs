@@ -10,23 +10,17 @@ using NORLENIA.MVC.NET.Models;
 using System.IO;
 using System.Drawing.Imaging;
 using NORLENIA.Data.Models;
-using NORLENIA.Data.Infrastructure;
-using NORLENIA.Data.Infrastructure.Comina;
 using NORLENIA.Utils;
 using MvcPaging;
 using MvcMultiButtonSampleApp;
 
 using System.Web.Mvc;
-using NORLENIA.Core;
 using System.Web;
 using NORLENIA.Data.Models;
 using System.Web.Security;
 using NORLENIA.Data.Interfaces;
 
-using NORLENIA.Data.Helper;
-using NORLENIA.Client.Controllers;
 using NORLENIA.Data.ObjectContextManagement;
-using EFCachingProvider.Caching;
 
 namespace NORLENIA.Data.Controllers
 {

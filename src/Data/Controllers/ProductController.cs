@@ -4,10 +4,8 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using NORLENIA.Data.Models;
-using Telerik.Web.Mvc.UI;
 using NORLENIA.Data.Interfaces;
 using System.Web.Security;
-using NORLENIA.Web.FrameWork.Helpers;
 using Telerik.Web.Mvc;
 using NORLENIA.Data.ViewModels;
 using NORLENIA.Web.FrameWork.Controllers;
@@ -36,8 +34,9 @@ namespace NORLENIA.Data.Controllers
         public ActionResult Index(string product_title,string[] btrap_checkitem, string submit, int? page)
         {
             ViewData["product_title"] = product_title;
-            // Pages are numbered from 1, so a missing page number shows the first page.
-            int currentPageIndex = page.HasValue ? page.Value : 1;
+            // Pages are numbered from 1 and ToPagedList takes a 0-based index, so a missing page
+            // number shows the first page.
+            int currentPageIndex = page.HasValue ? page.Value - 1 : 0;
             // The Where in ProductList is only applied when the list is paged below, so products
             // marked deleted in the switch are left out of this same response.
             IEnumerable<Product> product = ProductList();

@@ -4,12 +4,11 @@ using System.Linq;
 using System.Web.Mvc;
 using NORLENIA.Data.Models;
 using NORLENIA.Data.Interfaces;
-using NORLENIA.Data.Infrastructure;
-using NORLENIA.Data.Repositories;
 using System.Web.Security;
 using NORLENIA.Utils;
 using NORLENIA.Data.ViewModels;
 using Telerik.Web.Mvc;
+using MvcPaging;
 
 
 namespace NORLENIA.Data.Controllers

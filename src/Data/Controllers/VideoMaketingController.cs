@@ -5,10 +5,8 @@ using System.Web.Mvc;
 using NORLENIA.Data.Interfaces;
 using NORLENIA.Data.Models;
 using NORLENIA.MVC.NET.Controllers;
-using NORLENIA.Data.Infrastructure;
 using NORLENIA.Web.FrameWork.Controllers;
 using NORLENIA.MVC.NET.Models;
-using NORLENIA.Data.Infrastructure.Comina;
 using System.IO;
 using System.Drawing.Imaging;
 using NORLENIA.Utils;
@@ -16,16 +14,12 @@ using MvcPaging;
 using MvcMultiButtonSampleApp;
 
 using System.Web.Mvc;
-using NORLENIA.Core;
 using System.Web;
 using NORLENIA.Data.Models;
 using System.Web.Security;
 using NORLENIA.Data.Interfaces;
 
-using NORLENIA.Data.Helper;
-using NORLENIA.Client.Controllers;
 using NORLENIA.Data.ObjectContextManagement;
-using EFCachingProvider.Caching;
 
 namespace NORLENIA.Data.Controllers
 {

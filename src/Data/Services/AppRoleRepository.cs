@@ -12,5 +12,13 @@ namespace NORLENIA.Data.Services
             return GetAll().SingleOrDefault(o => o.RoleName == roleName);
         }
 
+        /// <summary>
+        /// Roles are keyed by their Guid RoleId, so there is no role to find by an int id.
+        /// </summary>
+        public AppRole GetById(int Id)
+        {
+            throw new System.NotSupportedException("AppRole is keyed by its Guid RoleId.");
+        }
+
     }
 }

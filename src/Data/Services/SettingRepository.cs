@@ -17,6 +17,11 @@ namespace NORLENIA.Data.Services
             return GetAll().SingleOrDefault(o => o.Name.ToLower() == name.ToLower());
         }
 
+        public Sys_Setting GetById(int Id)
+        {
+            return ObjectContext.Sys_Setting.SingleOrDefault(o => o.Id == Id);
+        }
+
         public Sys_Setting GetByNameToUpdate(string name)
         {
             return ObjectContext.Sys_Setting.SingleOrDefault(o => o.Name.ToLower() == name.ToLower());

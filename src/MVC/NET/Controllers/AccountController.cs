@@ -55,7 +55,7 @@ namespace NORLENIA.MVC.NET.Controllers
 
         public ActionResult UpdateProfile()
         {
-            using (SqlConnection a = new SqlConnection("Data Source=203.0.113.10;Initial Catalog=ProjectManagementSystem;User ID=pms;password=<password>;"))
+            using (SqlConnection a = new SqlConnection(ConfigurationManager.ConnectionStrings["ProjectManagementSystem"].ConnectionString))
             {
                 a.Open();
                 SqlCommand cmm = new SqlCommand("select * from TEMPPHUONG1", a);

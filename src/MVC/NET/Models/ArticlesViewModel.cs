@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Web;
 using System.Web.Mvc;
 using NORLENIA.Utils;
-using Microsoft.Practices.Unity;
 using NORLENIA.Data.Interfaces;
 using NORLENIA.Data.Services;
 namespace NORLENIA.MVC.NET.Models

@@ -1,5 +1,4 @@
 using System.Web;
-using NORLENIA.Web.ModelMetaData;
 using System.ComponentModel.DataAnnotations;
 namespace NORLENIA.MVC.NET.Models
 {

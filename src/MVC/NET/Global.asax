@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="NORLENIA.MVC.NET.MvcApplication" Language="C#" %>

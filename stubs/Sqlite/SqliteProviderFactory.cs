@@ -1,0 +1,58 @@
+// Stand-in for an Entity Framework 4 store provider for SQLite: no package that can be had here
+// is an EF4 (System.Data.Entity) provider for SQLite, so this one hands the ADO.NET work on to
+// Mono.Data.Sqlite and generates the SQL from EF's command trees itself.
+using System;
+using System.Data.Common;
+using System.IO;
+using System.Reflection;
+using Mono.Data.Sqlite;
+
+namespace Stubs.Sqlite
+{
+    /// <summary>
+    /// The ADO.NET factory registered under the invariant name "Stubs.Sqlite"
+    /// (type "Stubs.Sqlite.SqliteProviderFactory, Stubs"). EF finds the provider services through
+    /// IServiceProvider.
+    /// </summary>
+    public sealed class SqliteProviderFactory : DbProviderFactory, IServiceProvider
+    {
+        public const string InvariantName = "Stubs.Sqlite";
+
+        public static readonly SqliteProviderFactory Instance = new SqliteProviderFactory();
+
+        static SqliteProviderFactory()
+        {
+            // Mono's System.Data.Entity.dll embeds none of EF's System.Data.Resources.*.xsd, so every
+            // metadata load would die in XmlSchema.Read. This assembly embeds stand-ins under the
+            // same names; GetManifestResourceStream asks here when its own assembly has none.
+            AppDomain.CurrentDomain.ResourceResolve += OnResourceResolve;
+        }
+
+        private SqliteProviderFactory() { }
+
+        private static Assembly OnResourceResolve(object sender, ResolveEventArgs args)
+        {
+            var name = args.Name ?? "";
+            if (!name.StartsWith("System.Data.Resources.", StringComparison.Ordinal)) return null;
+            var self = typeof(SqliteProviderFactory).Assembly;
+            if (Environment.GetEnvironmentVariable("STUBS_SQLITE_TRACE") != null)
+                Console.Error.WriteLine("Stubs.Sqlite resource asked: " + name);
+            return self.GetManifestResourceInfo(name) != null ? self : null;
+        }
+
+        /// <summary>Makes sure the static constructor (the resource handler) has run.</summary>
+        public static void Register() { }
+
+        public override DbConnection CreateConnection() { return new SqliteConnection(); }
+        public override DbCommand CreateCommand() { return new SqliteCommand(); }
+        public override DbParameter CreateParameter() { return new SqliteParameter(); }
+        public override DbConnectionStringBuilder CreateConnectionStringBuilder() { return new SqliteConnectionStringBuilder(); }
+        public override DbCommandBuilder CreateCommandBuilder() { return new SqliteCommandBuilder(); }
+        public override DbDataAdapter CreateDataAdapter() { return new SqliteDataAdapter(); }
+
+        public object GetService(Type serviceType)
+        {
+            return serviceType == typeof(System.Data.Common.DbProviderServices) ? SqliteProviderServices.Instance : null;
+        }
+    }
+}
