@@ -3,7 +3,6 @@
 // Mono.Data.Sqlite and generates the SQL from EF's command trees itself.
 using System;
 using System.Data.Common;
-using System.IO;
 using System.Reflection;
 using Mono.Data.Sqlite;
 
@@ -26,6 +25,10 @@ namespace Stubs.Sqlite
             // metadata load would die in XmlSchema.Read. This assembly embeds stand-ins under the
             // same names; GetManifestResourceStream asks here when its own assembly has none.
             AppDomain.CurrentDomain.ResourceResolve += OnResourceResolve;
+            // SQLite's lower()/upper() know ASCII only; ToLower/ToUpper in queries use these instead
+            // (bound to every connection opened from now on).
+            SqliteFunction.RegisterFunction(typeof(EfLower));
+            SqliteFunction.RegisterFunction(typeof(EfUpper));
         }
 
         private SqliteProviderFactory() { }
@@ -53,6 +56,28 @@ namespace Stubs.Sqlite
         public object GetService(Type serviceType)
         {
             return serviceType == typeof(System.Data.Common.DbProviderServices) ? SqliteProviderServices.Instance : null;
+        }
+    }
+
+    /// <summary>ef_lower(x): String.ToLowerInvariant, for all of Unicode.</summary>
+    [SqliteFunction(Name = "ef_lower", Arguments = 1, FuncType = FunctionType.Scalar)]
+    internal sealed class EfLower : SqliteFunction
+    {
+        public override object Invoke(object[] args)
+        {
+            var s = args[0] as string;
+            return s == null ? args[0] : s.ToLowerInvariant();
+        }
+    }
+
+    /// <summary>ef_upper(x): String.ToUpperInvariant, for all of Unicode.</summary>
+    [SqliteFunction(Name = "ef_upper", Arguments = 1, FuncType = FunctionType.Scalar)]
+    internal sealed class EfUpper : SqliteFunction
+    {
+        public override object Invoke(object[] args)
+        {
+            var s = args[0] as string;
+            return s == null ? args[0] : s.ToUpperInvariant();
         }
     }
 }

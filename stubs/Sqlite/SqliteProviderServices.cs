@@ -2,13 +2,11 @@
 // is an EF4 (System.Data.Entity) provider for SQLite. This file holds the provider services and
 // the provider manifest (the store types the SSDL may name).
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.Common.CommandTrees;
 using System.Data.Metadata.Edm;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Xml;
 using Mono.Data.Sqlite;

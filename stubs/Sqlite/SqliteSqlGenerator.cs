@@ -541,8 +541,8 @@ namespace Stubs.Sqlite
             }
             switch (f.Function.Name)
             {
-                case "ToLower": return "lower(" + a[0] + ")";
-                case "ToUpper": return "upper(" + a[0] + ")";
+                case "ToLower": return "ef_lower(" + a[0] + ")";
+                case "ToUpper": return "ef_upper(" + a[0] + ")";
                 case "Trim": return "trim(" + a[0] + ")";
                 case "LTrim": return "ltrim(" + a[0] + ")";
                 case "RTrim": return "rtrim(" + a[0] + ")";
