@@ -292,7 +292,7 @@ namespace NORLENIA.MVC.NET.Controllers
                 Email = u.Email,
                 IsNewRecord = false,
                 IsApproved = u.IsApproved,
-
+                IsLockedOut = u.IsLockedOut
             };
             string[] arrUserInRoles = Roles.GetRolesForUser(userName);
             if (arrUserInRoles != null && arrUserInRoles.Length > 0)
