@@ -95,7 +95,7 @@ namespace NORLENIA.Data.Controllers
                     }
                     else
                     {
-                        TryUpdateModel(item);
+                        item.id = model.id;
                         facyboxRepository.Update(item);
                         facyboxRepository.SaveChanges();
                         SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
@@ -114,7 +114,7 @@ namespace NORLENIA.Data.Controllers
         public ActionResult GetImg(int id)
         {
             var item = (from p in facyboxRepository.GetAll() where p.id == id select p).SingleOrDefault().ImageUrl;
-            return File(string.Format("{0}", item), "image/jpg");
+            return File(Server.MapPath(item), "image/jpg");
         }
 
     }

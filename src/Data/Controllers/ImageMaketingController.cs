@@ -364,9 +364,9 @@ namespace NORLENIA.Data.Controllers
             // SingleOrDefault returns null for an unknown id, and reading ImageUrl from it then
             // throws.
             string ImageUrl = iamgeRepository.GetAll().Where(p => p.Id == id).SingleOrDefault().ImageUrl;
-            // The stored path is sent as-is with a fixed image/jpg content type, whatever the real
-            // format.
-            return File(string.Format("{0}", ImageUrl), "image/jpg");
+            // The stored path is a virtual one: mapped to the file on disk, sent with a fixed
+            // image/jpg content type, whatever the real format.
+            return File(Server.MapPath(ImageUrl), "image/jpg");
 
 
         }

@@ -272,7 +272,7 @@ namespace NORLENIA.Data.Controllers
         public ActionResult GetImg(int id)
         {
             string img = sliderRepository.GetAll().Where(p => p.SliderID == id).SingleOrDefault().ImageURL;
-            return File(string.Format("{0}", img), "image/jpg");
+            return File(Server.MapPath(img), "image/jpg");
         }
     }
 }

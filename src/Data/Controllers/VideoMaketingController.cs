@@ -363,7 +363,7 @@ namespace NORLENIA.Data.Controllers
             // An unknown id makes SingleOrDefault return null, and reading ImageUrl from it then
             // throws.
             string ImageUrl = videoRepository.GetAll().Where(p => p.Id == id).SingleOrDefault().ImageUrl;
-            return File(string.Format("{0}", ImageUrl), "image/jpg");
+            return File(Server.MapPath(ImageUrl), "image/jpg");
 
 
         }

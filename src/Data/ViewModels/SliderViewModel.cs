@@ -36,9 +36,9 @@ namespace NORLENIA.Data.ViewModels
         }
 
         /// <summary>
-        /// Required rejects null, empty and whitespace-only paths.
+        /// Not [Required]: an uploaded file fills it after validation; the actions refuse a slide
+        /// with neither.
         /// </summary>
-        [Required]
         [LocalizedDisplayName("app.account", "Path url image")]
         public string ImageURL
         {

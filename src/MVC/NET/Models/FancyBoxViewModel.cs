@@ -8,7 +8,8 @@ using System.Web.Mvc;
 namespace NORLENIA.MVC.NET.Models
 {
     /// <summary>
-    /// Image entry. Name, ImageUrl and LinkUrl must be filled in; IsShow and Content are optional.
+    /// Image entry. Name and LinkUrl must be filled in, and an image given (ImageUrl or an upload);
+    /// IsShow and Content are optional.
     /// </summary>
     [KnownType(typeof(FancyBoxViewModel))]
     public class FancyBoxViewModel
@@ -21,8 +22,8 @@ namespace NORLENIA.MVC.NET.Models
         [Required]
         [LocalizedDisplayName("app.account", "Name")]
         public string Name { get; set; }
+        // Not [Required]: an uploaded file fills it after validation; Index refuses a popup with neither.
         [LocalizedDisplayName("app.account", "Image")]
-        [Required]
         public string ImageUrl { get; set; }
         [Required]
         [LocalizedDisplayName("app.account", "Link Image")]

@@ -1,0 +1,238 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Back-office content screens B11 to B16: slider, popup, support nicks, mailbox, marketing
+    /// images and videos, driven through their forms with real multipart uploads.
+    /// </summary>
+    [Collection("site")]
+    public class ContentTestsB
+    {
+        private readonly SiteFixture site;
+
+        public ContentTestsB(SiteFixture site)
+        {
+            this.site = site;
+        }
+
+        private static string Token()
+        {
+            return "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        private Browser Admin()
+        {
+            return new Browser(site).SignIn("admin", "admin123");
+        }
+
+        /// <summary>A 1x1 PNG with the marker after its end, so a fetched copy can be recognised.</summary>
+        internal static byte[] Png(string marker)
+        {
+            return Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC")
+                .Concat(Encoding.ASCII.GetBytes(marker)).ToArray();
+        }
+
+        /// <summary>A multipart form as a browser posts it: the fields, then the file unless bytes is null.</summary>
+        internal static MultipartFormDataContent Multipart(string fileField, string fileName, byte[] bytes, params string[] pairs)
+        {
+            var form = new MultipartFormDataContent();
+            for (int i = 0; i < pairs.Length; i += 2) form.Add(Part(new StringContent(pairs[i + 1]), pairs[i], null));
+            if (bytes != null)
+            {
+                var file = new ByteArrayContent(bytes);
+                file.Headers.ContentType = new MediaTypeHeaderValue("image/png");
+                form.Add(Part(file, fileField, fileName));
+            }
+            return form;
+        }
+
+        private static HttpContent Part(HttpContent part, string name, string fileName)
+        {
+            part.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
+            {
+                Name = "\"" + name + "\"",
+                FileName = fileName == null ? null : "\"" + fileName + "\""
+            };
+            return part;
+        }
+
+        private static MultipartFormDataContent Slide(string title, byte[] image)
+        {
+            return Multipart("ThumbnailFile", "slide.png", image, "SliderID", "0", "Title", title, "Description", "d",
+                "HttpName", "http://", "NavigatorURL", "example.com", "Target", "_blank", "IsShow", "true", "OrderID", "1", "_add", "Save");
+        }
+
+        [Fact]
+        public void SlideNeedsAnImageAndGetImgReturnsTheStoredOne()
+        {
+            string t = Token();
+            var admin = Admin();
+            admin.Post("/Slider/_add", Slide(t, null));
+            Assert.Contains("Please imput image!", admin.Text);
+            Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM News_Slider WHERE Title = '" + t + "'"));
+
+            admin.Post("/Slider/_add", Slide(t, Png(t)));
+            Assert.Contains("Insert success!", admin.Text);
+            string id = site.Sql("SELECT SliderID FROM News_Slider WHERE Title = '" + t + "'");
+            string url = site.Sql("SELECT ImageURL FROM News_Slider WHERE SliderID = " + id);
+            Assert.StartsWith("/Content/upload/slider/", url);
+            Assert.True(File.Exists(site.WebRoot + url));
+            Assert.Contains(t, admin.Get("/Slider/GetImg/" + id));
+            Assert.Contains("/Slider/_edit?id=" + id, admin.Get("/Slider"));
+        }
+
+        private string PopupId(Browser admin)
+        {
+            return Regex.Match(admin.Get("/FancyBox"), "name=\"id\" type=\"hidden\" value=\"(\\d+)\"").Groups[1].Value;
+        }
+
+        private static MultipartFormDataContent Popup(string id, string name, byte[] image, bool shown)
+        {
+            return Multipart("file", name + ".png", image, "id", id, "Name", name, "ImageUrl", "", "LinkUrl", "/", "IsShow", shown ? "true" : "false", "Content", "c");
+        }
+
+        [Fact]
+        public void PopupSavedFromTheFormShowsOncePerVisitor()
+        {
+            string t = Token();
+            var admin = Admin();
+            admin.Post("/FancyBox", Popup(PopupId(admin), t, Png(t), true));
+            Assert.Contains("/Content/upload/popup/" + t + ".png", admin.Html);
+
+            var visitor = new Browser(site);
+            Assert.Contains("/Content/upload/popup/" + t + ".png", visitor.Get("/"));
+            Assert.Contains("$.fancybox.open", visitor.Html);
+            Assert.DoesNotContain("$.fancybox.open", visitor.Get("/"));
+        }
+
+        [Fact]
+        public void PopupUpdateTakesTheNewImageAndAHiddenPopupIsNotShown()
+        {
+            string first = Token(), second = Token();
+            var admin = Admin();
+            admin.Post("/FancyBox", Popup(PopupId(admin), first, Png(first), true));
+            string id = PopupId(admin);
+            admin.Post("/FancyBox", Popup(id, second, Png(second), false));
+            Assert.Contains(second, admin.Get("/FancyBox/GetImg/" + id));
+            Assert.DoesNotContain("$.fancybox.open", new Browser(site).Get("/"));
+        }
+
+        [Fact]
+        public void SupportNickAddedAndEdited()
+        {
+            string t = Token();
+            var admin = Admin();
+            admin.Post("/Ym/_add", Browser.Form("Id", "0", "NickType", "YM", "YM", t, "Description", "Sales", "DescriptionEN", "Sales",
+                "OrderId", "1", "Status", "true", "_add", "Save"));
+            Assert.Contains("Insert success!", admin.Text);
+            string id = site.Sql("SELECT Id FROM SuportOnline_YM WHERE YM = '" + t + "'");
+            Assert.Contains("name=\"Id\" type=\"hidden\" value=\"" + id + "\"", admin.Html);
+
+            Assert.Contains("value=\"" + t + "\"", admin.Get("/Ym/_edit?id=" + id));
+            admin.Post("/Ym/_edit", Browser.Form("Id", id, "NickType", "YM", "YM", t + "x", "Description", "Support", "DescriptionEN", "Support",
+                "OrderId", "2", "Status", "false"));
+            Assert.Contains("Update success!", admin.Text);
+            Assert.Equal(t + "x|Support|0", site.Sql("SELECT YM || '|' || Description || '|' || Status FROM SuportOnline_YM WHERE Id = " + id));
+            Assert.Contains(t + "x", admin.Get("/Ym"));
+        }
+
+        private int Mail(string sender)
+        {
+            return int.Parse(site.Sql("INSERT INTO BoxMail (Ten, Email, DienThoai, NoiDung, NguoiNhan, view, CreateDate) VALUES ('"
+                + sender + "', 'a@x.test', '0123', 'Body of " + sender + "', 'r@x.test', 0, '2026-01-01 10:00:00'); SELECT last_insert_rowid();"));
+        }
+
+        private static int UnreadCount(Browser admin)
+        {
+            return int.Parse(Regex.Match(admin.Get("/Home"), "id=\"count-email\">(\\d+)<").Groups[1].Value);
+        }
+
+        [Fact]
+        public void OpeningAMailMarksItReadAndTheDashboardCountDrops()
+        {
+            string t = Token();
+            int id = Mail(t);
+            var admin = Admin();
+            int unread = UnreadCount(admin);
+            Assert.Contains(t, admin.Get("/Boxmail"));
+
+            Assert.Contains("Body of " + t, admin.Get("/Boxmail/_view?id=" + id));
+            Assert.Equal("1", site.Sql("SELECT view FROM BoxMail WHERE id = " + id));
+            Assert.Equal(unread - 1, UnreadCount(admin));
+        }
+
+        [Fact]
+        public void MailboxSearchesBySenderAndDeletesTicked()
+        {
+            string a = Token(), b = Token();
+            int idA = Mail(a);
+            Mail(b);
+            var admin = Admin();
+            admin.Post("/Boxmail", Browser.Form("title", a.ToUpper(), "events", "search"));
+            Assert.Contains(a, admin.Text);
+            Assert.DoesNotContain(b, admin.Text);
+
+            admin.Post("/Boxmail", Browser.Form("title", "", "events", "_delete", "btrap_checkitem", idA.ToString()));
+            Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM BoxMail WHERE Ten = '" + a + "'"));
+            Assert.Equal("1", site.Sql("SELECT COUNT(*) FROM BoxMail WHERE Ten = '" + b + "'"));
+        }
+
+        [Fact]
+        public void MarketingImageAddedWithUploadAndDeleted()
+        {
+            string t = Token();
+            var admin = Admin();
+            admin.Post("/ImageMaketing/_add", Multipart("ThumbnailFile", "m.png", Png(t), "Id", "0", "Title", t, "Description", "d",
+                "OrderId", "1", "Status", "true", "_addnew", "Save and new"));
+            Assert.Contains("Insert success!", admin.Text);
+            Assert.Contains("name=\"Title\" size=\"60\" type=\"text\" value=\"\"", admin.Html);
+            string id = site.Sql("SELECT Id FROM ImageMaketing WHERE Title = '" + t + "'");
+            Assert.Contains(t, admin.Get("/ImageMaketing/GetImg/" + id));
+
+            admin.Post("/ImageMaketing", Browser.Form("iddelete", id, "events", "delete"));
+            Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM ImageMaketing WHERE Id = " + id));
+            Assert.DoesNotContain(t, admin.Text);
+        }
+
+        [Fact]
+        public void MarketingImageRefusesAFileThatIsNotAnImage()
+        {
+            string t = Token();
+            var admin = Admin();
+            admin.Post("/ImageMaketing/_add", Multipart("ThumbnailFile", "m.txt", Png(t), "Id", "0", "Title", t, "OrderId", "1", "Status", "true", "_add", "Save"));
+            Assert.Contains("Please imput image!", admin.Text);
+            Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM ImageMaketing WHERE Title = '" + t + "'"));
+        }
+
+        private static MultipartFormDataContent Video(string youtube)
+        {
+            return Multipart("ThumbnailFile", "v.png", Png(youtube), "Id", "0", "YoutubeUrl", youtube, "Description", "d",
+                "OrderId", "1", "Status", "true", "ShowPathHome", "true", "_add", "Save");
+        }
+
+        [Fact]
+        public void HomeVideoIsTheLastOneSetAndClearsTheOthers()
+        {
+            string first = "https://www.youtube.com/watch?v=" + Token(), second = "https://www.youtube.com/watch?v=" + Token();
+            var admin = Admin();
+            admin.Post("/VideoMaketing/_add", Video(first));
+            admin.Post("/VideoMaketing/_add", Video(second));
+            Assert.Contains("Insert success!", admin.Text);
+            Assert.Equal("0", site.Sql("SELECT ShowPathHome FROM VideoMaketing WHERE YoutubeUrl = '" + first + "'"));
+            Assert.Equal("1", site.Sql("SELECT COUNT(*) FROM VideoMaketing WHERE ShowPathHome = 1"));
+
+            var visitor = new Browser(site);
+            visitor.Get("/");
+            Assert.Contains(second, visitor.Html);
+            Assert.DoesNotContain(first, visitor.Html);
+        }
+    }
+}
