@@ -538,7 +538,7 @@ namespace NORLENIA.Data.Controllers
             // SingleOrDefault returns null for an unknown id, so reading ImageUrl throws. The
             // result is always sent as image/jpg, whatever the file type.
             String _img = articlesRepository.GetAll().Where(p => p.ArticleID == id).SingleOrDefault().ImageUrl;
-            return File(string.Format("{0}", _img), "image/jpg");
+            return File(Server.MapPath(_img), "image/jpg");
         }
     }
 }

@@ -88,7 +88,7 @@ namespace NORLENIA.Data.Models
 
         public static void Save(AppGlobalModel model)
         {
-            SaveSettings(model, typeof(AppGlobalModel).GetProperties().Select(p => p.Name).ToArray());
+            SaveSettings(model, typeof(AppGlobalModel).GetProperties(BindingFlags.Public | BindingFlags.Instance).Select(p => p.Name).ToArray());
         }
 
         public static void SaveConfigemail(AppGlobalModel model)
