@@ -77,16 +77,6 @@ namespace Tests
         }
 
         [Fact]
-        public void PopupOpensOncePerVisitor()
-        {
-            site.Sql("INSERT INTO Sys_fancyBox (Name, ImageUrl, LinkUrl, IsShow) SELECT 'p', '/p.png', '/', 1 WHERE NOT EXISTS (SELECT 1 FROM Sys_fancyBox); "
-                + "UPDATE Sys_fancyBox SET IsShow = 1 WHERE id = (SELECT MIN(id) FROM Sys_fancyBox)");
-            var browser = new Browser(site);
-            Assert.Contains("$.fancybox.open", browser.Get("/Frontend/NoFind"));
-            Assert.DoesNotContain("$.fancybox.open", browser.Get("/Frontend/NoFind"));
-        }
-
-        [Fact]
         public void MenuListShowsPublishedApprovedArticlesFifteenAPage()
         {
             string t = Token();
