@@ -11,9 +11,12 @@ root=$(cd "${SITE_ROOT:-$here/src/MVC/NET}" && pwd)
 run=${RUN_DIR:-$here/.run}
 mkdir -p "$run/tmp" "$run/nginx"
 
-stop() {
+stop() { # waits for each to end, so that a start right after finds its ports free
   for p in nginx fastcgi; do
-    if [ -f "$run/$p.pid" ]; then kill "$(cat "$run/$p.pid")" 2>/dev/null || true; rm -f "$run/$p.pid"; fi
+    [ -f "$run/$p.pid" ] || continue
+    pid=$(cat "$run/$p.pid"); kill "$pid" 2>/dev/null || true
+    for _ in $(seq 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done
+    rm -f "$run/$p.pid"
   done
 }
 if [ "${1:-}" = stop ]; then stop; echo "stopped"; exit 0; fi
@@ -57,4 +60,5 @@ fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:$fcgi >"$run/
 echo $! > "$run/fastcgi.pid"
 nginx -c "$run/nginx/nginx.conf" >"$run/nginx.log" 2>&1 &
 echo $! > "$run/nginx.pid"
+for _ in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/$fcgi) 2>/dev/null && break; sleep 0.2; done
 echo "site: http://127.0.0.1:$port/"
