@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Text;
+using System.Net.Http.Headers;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace Tests
@@ -61,6 +64,37 @@ namespace Tests
             var form = new List<KeyValuePair<string, string>>();
             for (int i = 0; i < pairs.Length; i += 2) form.Add(new KeyValuePair<string, string>(pairs[i], pairs[i + 1]));
             return form;
+        }
+
+        /// <summary>A 1x1 PNG with the marker after its end, so a fetched copy can be recognised.</summary>
+        public static byte[] Png(string marker)
+        {
+            return Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC")
+                .Concat(Encoding.ASCII.GetBytes(marker)).ToArray();
+        }
+
+        /// <summary>A multipart form as a browser posts it: the fields, then the file unless bytes is null.</summary>
+        public static MultipartFormDataContent Multipart(string fileField, string fileName, byte[] bytes, params string[] pairs)
+        {
+            var form = new MultipartFormDataContent();
+            for (int i = 0; i < pairs.Length; i += 2) form.Add(Part(new StringContent(pairs[i + 1]), pairs[i], null));
+            if (bytes != null)
+            {
+                var file = new ByteArrayContent(bytes);
+                file.Headers.ContentType = new MediaTypeHeaderValue("image/png");
+                form.Add(Part(file, fileField, fileName));
+            }
+            return form;
+        }
+
+        private static HttpContent Part(HttpContent part, string name, string fileName)
+        {
+            part.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
+            {
+                Name = "\"" + name + "\"",
+                FileName = fileName == null ? null : "\"" + fileName + "\""
+            };
+            return part;
         }
 
         /// <summary>

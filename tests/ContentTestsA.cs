@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -16,8 +14,6 @@ namespace Tests
     [Collection("site")]
     public class ContentTestsA
     {
-        private static readonly byte[] Png = Convert.FromBase64String(
-            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC");
         private readonly SiteFixture site;
 
         public ContentTestsA(SiteFixture site)
@@ -40,21 +36,9 @@ namespace Tests
             return int.Parse(Regex.Match(b.Html, "name=\"" + name + "\" type=\"hidden\" value=\"(\\d+)\"").Groups[1].Value);
         }
 
-        /// <summary>
-        /// A multipart form as a browser sends it (names quoted, which Mono's HttpClient omits).
-        /// </summary>
         private static MultipartFormDataContent Multipart(IEnumerable<KeyValuePair<string, string>> fields, string fileField = null, string fileName = null)
         {
-            var content = new MultipartFormDataContent();
-            foreach (var f in fields) content.Add(new StringContent(f.Value, Encoding.UTF8), "\"" + f.Key + "\"");
-            if (fileField != null)
-            {
-                var file = new ByteArrayContent(Png);
-                file.Headers.ContentType = new MediaTypeHeaderValue("image/png");
-                file.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data") { Name = "\"" + fileField + "\"", FileName = "\"" + fileName + "\"" };
-                content.Add(file);
-            }
-            return content;
+            return Browser.Multipart(fileField, fileName, fileField == null ? null : Browser.Png(""), fields.SelectMany(f => new[] { f.Key, f.Value }).ToArray());
         }
 
         private int NewMenu(Browser b, string title)

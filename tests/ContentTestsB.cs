@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -33,40 +31,9 @@ namespace Tests
             return new Browser(site).SignIn("admin", "admin123");
         }
 
-        /// <summary>A 1x1 PNG with the marker after its end, so a fetched copy can be recognised.</summary>
-        internal static byte[] Png(string marker)
-        {
-            return Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4z8AAAAMBAQDJ/pLvAAAAAElFTkSuQmCC")
-                .Concat(Encoding.ASCII.GetBytes(marker)).ToArray();
-        }
-
-        /// <summary>A multipart form as a browser posts it: the fields, then the file unless bytes is null.</summary>
-        internal static MultipartFormDataContent Multipart(string fileField, string fileName, byte[] bytes, params string[] pairs)
-        {
-            var form = new MultipartFormDataContent();
-            for (int i = 0; i < pairs.Length; i += 2) form.Add(Part(new StringContent(pairs[i + 1]), pairs[i], null));
-            if (bytes != null)
-            {
-                var file = new ByteArrayContent(bytes);
-                file.Headers.ContentType = new MediaTypeHeaderValue("image/png");
-                form.Add(Part(file, fileField, fileName));
-            }
-            return form;
-        }
-
-        private static HttpContent Part(HttpContent part, string name, string fileName)
-        {
-            part.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
-            {
-                Name = "\"" + name + "\"",
-                FileName = fileName == null ? null : "\"" + fileName + "\""
-            };
-            return part;
-        }
-
         private static MultipartFormDataContent Slide(string title, byte[] image)
         {
-            return Multipart("ThumbnailFile", "slide.png", image, "SliderID", "0", "Title", title, "Description", "d",
+            return Browser.Multipart("ThumbnailFile", "slide.png", image, "SliderID", "0", "Title", title, "Description", "d",
                 "HttpName", "http://", "NavigatorURL", "example.com", "Target", "_blank", "IsShow", "true", "OrderID", "1", "_add", "Save");
         }
 
@@ -79,7 +46,7 @@ namespace Tests
             Assert.Contains("Please imput image!", admin.Text);
             Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM News_Slider WHERE Title = '" + t + "'"));
 
-            admin.Post("/Slider/_add", Slide(t, Png(t)));
+            admin.Post("/Slider/_add", Slide(t, Browser.Png(t)));
             Assert.Contains("Insert success!", admin.Text);
             string id = site.Sql("SELECT SliderID FROM News_Slider WHERE Title = '" + t + "'");
             string url = site.Sql("SELECT ImageURL FROM News_Slider WHERE SliderID = " + id);
@@ -96,7 +63,7 @@ namespace Tests
 
         private static MultipartFormDataContent Popup(string id, string name, byte[] image, bool shown)
         {
-            return Multipart("file", name + ".png", image, "id", id, "Name", name, "ImageUrl", "", "LinkUrl", "/", "IsShow", shown ? "true" : "false", "Content", "c");
+            return Browser.Multipart("file", name + ".png", image, "id", id, "Name", name, "ImageUrl", "", "LinkUrl", "/", "IsShow", shown ? "true" : "false", "Content", "c");
         }
 
         [Fact]
@@ -104,7 +71,7 @@ namespace Tests
         {
             string t = Token();
             var admin = Admin();
-            admin.Post("/FancyBox", Popup(PopupId(admin), t, Png(t), true));
+            admin.Post("/FancyBox", Popup(PopupId(admin), t, Browser.Png(t), true));
             Assert.Contains("/Content/upload/popup/" + t + ".png", admin.Html);
 
             var visitor = new Browser(site);
@@ -118,9 +85,9 @@ namespace Tests
         {
             string first = Token(), second = Token();
             var admin = Admin();
-            admin.Post("/FancyBox", Popup(PopupId(admin), first, Png(first), true));
+            admin.Post("/FancyBox", Popup(PopupId(admin), first, Browser.Png(first), true));
             string id = PopupId(admin);
-            admin.Post("/FancyBox", Popup(id, second, Png(second), false));
+            admin.Post("/FancyBox", Popup(id, second, Browser.Png(second), false));
             Assert.Contains(second, admin.Get("/FancyBox/GetImg/" + id));
             Assert.DoesNotContain("$.fancybox.open", new Browser(site).Get("/"));
         }
@@ -190,7 +157,7 @@ namespace Tests
         {
             string t = Token();
             var admin = Admin();
-            admin.Post("/ImageMaketing/_add", Multipart("ThumbnailFile", "m.png", Png(t), "Id", "0", "Title", t, "Description", "d",
+            admin.Post("/ImageMaketing/_add", Browser.Multipart("ThumbnailFile", "m.png", Browser.Png(t), "Id", "0", "Title", t, "Description", "d",
                 "OrderId", "1", "Status", "true", "_addnew", "Save and new"));
             Assert.Contains("Insert success!", admin.Text);
             Assert.Contains("name=\"Title\" size=\"60\" type=\"text\" value=\"\"", admin.Html);
@@ -207,14 +174,14 @@ namespace Tests
         {
             string t = Token();
             var admin = Admin();
-            admin.Post("/ImageMaketing/_add", Multipart("ThumbnailFile", "m.txt", Png(t), "Id", "0", "Title", t, "OrderId", "1", "Status", "true", "_add", "Save"));
+            admin.Post("/ImageMaketing/_add", Browser.Multipart("ThumbnailFile", "m.txt", Browser.Png(t), "Id", "0", "Title", t, "OrderId", "1", "Status", "true", "_add", "Save"));
             Assert.Contains("Please imput image!", admin.Text);
             Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM ImageMaketing WHERE Title = '" + t + "'"));
         }
 
         private static MultipartFormDataContent Video(string youtube)
         {
-            return Multipart("ThumbnailFile", "v.png", Png(youtube), "Id", "0", "YoutubeUrl", youtube, "Description", "d",
+            return Browser.Multipart("ThumbnailFile", "v.png", Browser.Png(youtube), "Id", "0", "YoutubeUrl", youtube, "Description", "d",
                 "OrderId", "1", "Status", "true", "ShowPathHome", "true", "_add", "Save");
         }
 

@@ -40,7 +40,7 @@ namespace Tests
 
             string dir = First(admin.Post(Process, Browser.Form("cmd", "mkdir", "target", Hash("/"), "name", name)), "hash");
             Assert.True(Directory.Exists(folder));
-            admin.Post(Process, ContentTestsB.Multipart("upload[]", "note.png", ContentTestsB.Png(name), "cmd", "upload", "target", dir));
+            admin.Post(Process, Browser.Multipart("upload[]", "note.png", Browser.Png(name), "cmd", "upload", "target", dir));
             Assert.Contains("\"added\":[{\"name\":\"note.png\"", admin.Html);
 
             admin.Get(Process + "?cmd=open&target=" + dir);
