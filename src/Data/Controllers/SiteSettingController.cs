@@ -29,6 +29,7 @@ namespace NORLENIA.Data.Controllers
         [HttpPost]
         [AdminAuthorize]
         [MvcMultiButtonSampleApp.ButtonHandler]
+        [ValidateInput(false)]
         public ActionResult saveAll(NORLENIA.Data.Models.AppGlobalModel model, HttpPostedFileBase file)
         {
 
@@ -68,6 +69,7 @@ namespace NORLENIA.Data.Controllers
 
         [AdminAuthorize]
         [MvcMultiButtonSampleApp.ButtonHandler]
+        [ValidateInput(false)]
         [HttpPost]
         public ActionResult _updatagooglealytics(NORLENIA.Data.Models.AppGlobalModel model, HttpPostedFileBase file)
         {

@@ -36,7 +36,7 @@ namespace NORLENIA.MVC.NET.Controllers
             return View(data);
         }
 
-        [HttpPost]
+        [HttpPost, ValidateInput(false)]
         public ActionResult Settings(AppGlobalModel model)
         {
             // The posted model is saved as is and then redisplayed, so the form shows what was
