@@ -51,7 +51,7 @@ namespace Stubs.Sqlite
         protected override DbConnection DbConnection
         {
             get { return inner.Connection; }
-            set { inner.Connection = (SqliteConnection)value; }
+            set { inner.Connection = value is SqliteEfConnection ? ((SqliteEfConnection)value).Inner : (SqliteConnection)value; }
         }
 
         protected override DbTransaction DbTransaction

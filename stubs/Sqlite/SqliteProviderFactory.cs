@@ -2,6 +2,7 @@
 // is an EF4 (System.Data.Entity) provider for SQLite, so this one hands the ADO.NET work on to
 // Mono.Data.Sqlite and generates the SQL from EF's command trees itself.
 using System;
+using System.Data;
 using System.Data.Common;
 using System.Reflection;
 using Mono.Data.Sqlite;
@@ -46,7 +47,7 @@ namespace Stubs.Sqlite
         /// <summary>Makes sure the static constructor (the resource handler) has run.</summary>
         public static void Register() { }
 
-        public override DbConnection CreateConnection() { return new SqliteConnection(); }
+        public override DbConnection CreateConnection() { return new SqliteEfConnection(); }
         public override DbCommand CreateCommand() { return new SqliteCommand(); }
         public override DbParameter CreateParameter() { return new SqliteParameter(); }
         public override DbConnectionStringBuilder CreateConnectionStringBuilder() { return new SqliteConnectionStringBuilder(); }
@@ -56,6 +57,47 @@ namespace Stubs.Sqlite
         public object GetService(Type serviceType)
         {
             return serviceType == typeof(System.Data.Common.DbProviderServices) ? SqliteProviderServices.Instance : null;
+        }
+    }
+
+    /// <summary>
+    /// A SQLite connection that turns on the checking of the schema's foreign keys (off by default
+    /// in SQLite) each time it opens, before EF can begin a transaction (where the pragma would do
+    /// nothing), so a delete that would leave rows pointing nowhere is refused. SqliteConnection is
+    /// sealed and runs no command from its StateChange event, hence the wrapper.
+    /// </summary>
+    public sealed class SqliteEfConnection : DbConnection
+    {
+        internal readonly SqliteConnection Inner = new SqliteConnection();
+
+        public SqliteEfConnection() { Inner.StateChange += (sender, e) => OnStateChange(e); }
+
+        public override string ConnectionString { get { return Inner.ConnectionString; } set { Inner.ConnectionString = value; } }
+        public override string Database { get { return Inner.Database; } }
+        public override string DataSource { get { return Inner.DataSource; } }
+        public override string ServerVersion { get { return Inner.ServerVersion; } }
+        public override ConnectionState State { get { return Inner.State; } }
+        protected override DbProviderFactory DbProviderFactory { get { return SqliteProviderFactory.Instance; } }
+
+        public override void Open()
+        {
+            Inner.Open();
+            using (var command = Inner.CreateCommand())
+            {
+                command.CommandText = "PRAGMA foreign_keys = ON";
+                command.ExecuteNonQuery();
+            }
+        }
+
+        public override void Close() { Inner.Close(); }
+        public override void ChangeDatabase(string databaseName) { Inner.ChangeDatabase(databaseName); }
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) { return Inner.BeginTransaction(isolationLevel); }
+        protected override DbCommand CreateDbCommand() { return Inner.CreateCommand(); }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Inner.Dispose();
+            base.Dispose(disposing);
         }
     }
 

@@ -2,6 +2,7 @@
 -- with the membership tables. Column names = entity property names; every identifier is
 -- quoted ("Constraint" is an SQLite keyword). Types: integer PRIMARY KEY AUTOINCREMENT for identity keys,
 -- bit for bool, datetime for DateTime, uniqueidentifier for Guid, nvarchar(n)/ntext for strings.
+-- Foreign keys are those of the store schema (VDCCMS4Model.ssdl); the provider turns their checking on.
 
 CREATE TABLE IF NOT EXISTS "aspnet_Actions" (
     "ID" integer PRIMARY KEY AUTOINCREMENT,
@@ -53,7 +54,7 @@ CREATE TABLE IF NOT EXISTS "Sys_Route" (
 
 CREATE TABLE IF NOT EXISTS "Sys_RouteParameter" (
     "Id" integer PRIMARY KEY AUTOINCREMENT,
-    "Route" int NOT NULL,
+    "Route" int NOT NULL REFERENCES "Sys_Route" ("Id"),
     "Name" nvarchar(128) NOT NULL,
     "DefaultValue" nvarchar(256) NULL,
     "Type" nvarchar(128) NULL,
@@ -112,7 +113,7 @@ CREATE TABLE IF NOT EXISTS "News_Categories" (
     "Title" nvarchar(256) NOT NULL,
     "Description" nvarchar(4000) NULL,
     "OrderID" int NULL,
-    "MenuID" int NULL,
+    "MenuID" int NULL REFERENCES "News_Menus" ("MenuID"),
     "IsActive" bit NULL,
     "Target" nvarchar(50) NULL,
     "CategoryURL" nvarchar(512) NULL,
@@ -234,9 +235,9 @@ CREATE TABLE IF NOT EXISTS aspnet_Profile (
 -- Maps the EF entity AppRoleAction (entity set AppRoleActions).
 CREATE TABLE IF NOT EXISTS aspnet_RoleActions (
     ID       integer PRIMARY KEY AUTOINCREMENT,
-    RoleId   uniqueidentifier NULL,
+    RoleId   uniqueidentifier NULL REFERENCES aspnet_Roles (RoleId),
     UserId   uniqueidentifier NULL,
-    ActionId int NOT NULL
+    ActionId int NOT NULL REFERENCES "aspnet_Actions" ("ID")
 );
 CREATE INDEX IF NOT EXISTS IX_aspnet_RoleActions_RoleId ON aspnet_RoleActions (RoleId);
 
