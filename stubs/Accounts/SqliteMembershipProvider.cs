@@ -134,8 +134,8 @@ namespace Stubs.Accounts
             return GetUser(id, false);
         }
 
-        /// <summary>Checks the password of an unlocked user. A wrong one counts towards lock-out
-        /// (ASP.NET membership's rule); a right one resets the count.</summary>
+        /// <summary>Checks the password of an unlocked (and, if asked, approved) user. A wrong one
+        /// counts towards lock-out (ASP.NET membership's rule); a right one resets the count.</summary>
         bool CheckPassword(AccountsDb db, string username, string password, bool requireApproved)
         {
             var row = db.Query("SELECT UserId, Password, PasswordSalt, IsApproved, IsLockedOut, FailedPasswordAttemptCount, " +
@@ -145,7 +145,7 @@ namespace Stubs.Accounts
                                App(db), Lower(username));
             if (row.Count == 0 || password == null) return false;
             object[] u = row[0];
-            if ((bool)u[4]) return false;
+            if ((bool)u[4] || (requireApproved && !(bool)u[3])) return false;
             DateTime now = DateTime.UtcNow;
             if (Hash((string)u[2], password) != (string)u[1])
             {
@@ -164,7 +164,7 @@ namespace Stubs.Accounts
             if ((int)u[5] != 0)
                 db.Exec("UPDATE aspnet_Users SET FailedPasswordAttemptCount=0, FailedPasswordAttemptWindowStart=@1 WHERE UserId=@0",
                         u[0], AccountsDb.Never);
-            return !requireApproved || (bool)u[3];
+            return true;
         }
 
         public override bool ValidateUser(string username, string password)
