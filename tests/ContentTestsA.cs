@@ -168,6 +168,10 @@ namespace Tests
             b.Post("/Categories", Browser.Form("title", "", "btrap_checkitem", id.ToString(), "events", "_delete"));
             Assert.DoesNotContain(title, b.Text);
             Assert.Equal("0", site.Sql("SELECT count(*) FROM News_Categories WHERE CategoryID = " + id));
+            // The menu still has the "save and new" category, so its delete is refused.
+            b.Post("/SysMenu", Browser.Form("title", "", "btrap_checkitem", menu.ToString(), "events", "_delete"));
+            b.Get("/Categories");
+            Assert.Equal(HttpStatusCode.OK, b.Status);
         }
 
         [Fact]
@@ -216,6 +220,10 @@ namespace Tests
                 }
 
                 var all = original.Where(s => s.Key != "MailEnableSsl").ToDictionary(s => s.Key, s => s.Value);
+                string snippet = "<script>var ga = '" + Unique("ga") + "';</script>";
+                b.Post("/SiteSetting", Multipart(Browser.Form("GoogleAnalytics", snippet, "_updatagooglealytics", "Lưu")));
+                Assert.Contains(snippet, new Browser(site).Get("/"));
+                all["GoogleAnalytics"] = snippet;
                 all["SiteContactPhone"] = "0123";
                 b.Post("/SiteSetting", Multipart(all.Concat(Browser.Form("saveAll", "Lưu")), "file", "logo.png"));
                 var saved = Settings();

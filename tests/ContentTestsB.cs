@@ -63,7 +63,7 @@ namespace Tests
 
         private static MultipartFormDataContent Popup(string id, string name, byte[] image, bool shown)
         {
-            return Browser.Multipart("file", name + ".png", image, "id", id, "Name", name, "ImageUrl", "", "LinkUrl", "/", "IsShow", shown ? "true" : "false", "Content", "c");
+            return Browser.Multipart("file", name + ".png", image, "id", id, "Name", name, "ImageUrl", "", "LinkUrl", "/", "IsShow", shown ? "true" : "false", "Content", "&lt;p&gt;" + name + "&lt;/p&gt;");
         }
 
         [Fact]
@@ -73,6 +73,7 @@ namespace Tests
             var admin = Admin();
             admin.Post("/FancyBox", Popup(PopupId(admin), t, Browser.Png(t), true));
             Assert.Contains("/Content/upload/popup/" + t + ".png", admin.Html);
+            Assert.Contains(">&lt;p&gt;" + t + "&lt;/p&gt;</textarea>", admin.Html);
 
             var visitor = new Browser(site);
             Assert.Contains("/Content/upload/popup/" + t + ".png", visitor.Get("/"));

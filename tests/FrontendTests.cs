@@ -177,6 +177,8 @@ namespace Tests
 
             browser.Post("/lien-he.html", Browser.Form("ten", "Sender " + t, "email", "a@b.c", "sdt", "0909", "noidung", "hello " + t));
             Assert.DoesNotContain("field-validation-error", browser.Html);
+            string company = site.Sql("SELECT Value FROM Sys_Setting WHERE Name = 'SiteContactNameCty'");
+            Assert.Matches("contact-info\">\\s*<strong>" + Regex.Escape(company) + "<", System.Net.WebUtility.HtmlDecode(browser.Html));
             Assert.NotNull(WaitForMail(t));
             Assert.Equal("contact@localhost|0", site.Sql("SELECT NguoiNhan || '|' || view FROM BoxMail WHERE Ten = 'Sender " + t + "'"));
         }
