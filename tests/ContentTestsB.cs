@@ -54,6 +54,15 @@ namespace Tests
             Assert.True(File.Exists(site.WebRoot + url));
             Assert.Contains(t, admin.Get("/Slider/GetImg/" + id));
             Assert.Contains("/Slider/_edit?id=" + id, admin.Get("/Slider"));
+
+            // A secure link left empty, and a thumbnail kept through an edit.
+            site.Sql("UPDATE News_Slider SET NavigatorURL = 'https://', ImageThumbURL = '/thumb-" + t + ".png' WHERE SliderID = " + id);
+            admin.Get("/Slider/_edit?id=" + id);
+            Assert.Contains("<option selected=\"selected\">https://</option>", admin.Html);
+            Assert.Contains("name=\"NavigatorURL\" size=\"50\" type=\"text\" value=\"\"", admin.Html);
+            admin.Post("/Slider/_edit", Browser.Multipart("ThumbnailFile", null, null, "SliderID", id, "Title", t, "Description", "d2", "ImageURL", url,
+                "ImageThumbURL", "/thumb-" + t + ".png", "HttpName", "https://", "NavigatorURL", "", "Target", "_blank", "IsShow", "true", "OrderID", "1"));
+            Assert.Equal("d2|https://|/thumb-" + t + ".png", site.Sql("SELECT Description || '|' || NavigatorURL || '|' || ImageThumbURL FROM News_Slider WHERE SliderID = " + id));
         }
 
         private string PopupId(Browser admin)
@@ -164,6 +173,9 @@ namespace Tests
             Assert.Contains("name=\"Title\" size=\"60\" type=\"text\" value=\"\"", admin.Html);
             string id = site.Sql("SELECT Id FROM ImageMaketing WHERE Title = '" + t + "'");
             Assert.Contains(t, admin.Get("/ImageMaketing/GetImg/" + id));
+            admin.Post("/ImageMaketing/_edit", Browser.Multipart("ThumbnailFile", null, null, "Id", id, "Title", t + "x", "Description", "d", "OrderId", "2", "Status", "true"));
+            Assert.Equal(t + "x|2", site.Sql("SELECT Title || '|' || OrderID FROM ImageMaketing WHERE Id = " + id));
+            Assert.Contains(t, admin.Get("/ImageMaketing/GetImg/" + id));
 
             admin.Post("/ImageMaketing", Browser.Form("iddelete", id, "events", "delete"));
             Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM ImageMaketing WHERE Id = " + id));
@@ -196,6 +208,18 @@ namespace Tests
             Assert.Contains("Insert success!", admin.Text);
             Assert.Equal("0", site.Sql("SELECT ShowPathHome FROM VideoMaketing WHERE YoutubeUrl = '" + first + "'"));
             Assert.Equal("1", site.Sql("SELECT COUNT(*) FROM VideoMaketing WHERE ShowPathHome = 1"));
+
+            // Refused input keeps the home video and comes back with what was typed.
+            admin.Post("/VideoMaketing/_add", Browser.Multipart("ThumbnailFile", "v.png", Browser.Png(second), "Id", "0", "YoutubeUrl", second + "x", "Description", "d",
+                "OrderId", "first", "Status", "true", "ShowPathHome", "true", "_add", "Save"));
+            Assert.Equal("1", site.Sql("SELECT ShowPathHome FROM VideoMaketing WHERE YoutubeUrl = '" + second + "'"));
+            admin.Post("/VideoMaketing/_add", Browser.Multipart("ThumbnailFile", null, null, "Id", "0", "YoutubeUrl", second + "y", "OrderId", "first", "_addnew", "Save and new"));
+            Assert.Contains("value=\"" + second + "y\"", admin.Html);
+
+            string id = site.Sql("SELECT Id FROM VideoMaketing WHERE YoutubeUrl = '" + second + "'");
+            admin.Post("/VideoMaketing/_edit", Browser.Multipart("ThumbnailFile", null, null, "Id", id, "YoutubeUrl", second, "Description", "d2",
+                "OrderId", "1", "Status", "true", "ShowPathHome", "true"));
+            Assert.Equal("d2|1", site.Sql("SELECT Description || '|' || ShowPathHome FROM VideoMaketing WHERE Id = " + id));
 
             var visitor = new Browser(site);
             visitor.Get("/");

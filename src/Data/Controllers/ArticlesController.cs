@@ -45,9 +45,10 @@ namespace NORLENIA.Data.Controllers
         /// <summary>
         /// Accepts a name only if its extension appears in the extension list of an installed GDI+
         /// image decoder, e.g. "photo.JPG" matches "*.JPG;*.JPEG;..." once "*" is trimmed, compared
-        /// without case. Only the name is checked, not the file contents.
+        /// without case. Only the name is checked, not the file contents. The popup and site
+        /// settings uploads use it too.
         /// </summary>
-        private static bool IsImageFileName(string fileName)
+        internal static bool IsImageFileName(string fileName)
         {
             var ext = Path.GetExtension(fileName);
             if (string.IsNullOrEmpty(ext))

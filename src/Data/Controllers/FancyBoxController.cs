@@ -66,7 +66,7 @@ namespace NORLENIA.Data.Controllers
                     ModelState.Clear();
                     string path = null;
                     string directoryUpload = NORLENIA.Data.Models.AppGlobalModel.Instance.PathImagePopup;
-                    if (file != null && file.ContentLength > 0 && file.ContentType.Contains("image"))
+                    if (file != null && file.ContentLength > 0 && file.ContentType.Contains("image") && ArticlesController.IsImageFileName(file.FileName))
                     {
                         string fileName = Path.GetFileName(file.FileName);
                         file.SaveAs(Path.Combine(Server.MapPath(directoryUpload), fileName));
@@ -113,7 +113,8 @@ namespace NORLENIA.Data.Controllers
 
         public ActionResult GetImg(int id)
         {
-            var item = (from p in facyboxRepository.GetAll() where p.id == id select p).SingleOrDefault().ImageUrl;
+            var item = (from p in facyboxRepository.GetAll() where p.id == id select p.ImageUrl).SingleOrDefault();
+            if (item == null) return HttpNotFound();
             return File(Server.MapPath(item), "image/jpg");
         }
 

@@ -128,9 +128,9 @@ namespace NORLENIA.Data.Controllers
                 imageurl = string.Format("{0}/{1}", folderName, fileName);
             }
 
-            // Because binding excludes ImageUrl, a post without a new file ends with a null
-            // ImageUrl and is rejected below, even when editing.
-            model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;           
+            // Binding excludes ImageUrl: without a new file a saved item keeps its stored image,
+            // and a new one is rejected below.
+            model.ImageUrl = imageurl ?? iamgeRepository.GetAll().Where(p => p.Id == model.Id).Select(p => p.ImageUrl).SingleOrDefault();
             if (model.ImageUrl == null)
             {
                 ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
@@ -168,6 +168,7 @@ namespace NORLENIA.Data.Controllers
                 else
                 {
                     ImageMaketing image = iamgeRepository.GetById(model.Id);
+                    if (image == null) return HttpNotFound();
                     image.Title = model.Title;
                     image.ImageUrl = model.ImageUrl;
                     image.Description = model.Description;
@@ -217,8 +218,7 @@ namespace NORLENIA.Data.Controllers
                     imageurl = string.Format("{0}/{1}", folderName, fileName);
                 }
 
-                model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;             
-                 
+                model.ImageUrl = imageurl ?? iamgeRepository.GetAll().Where(p => p.Id == model.Id).Select(p => p.ImageUrl).SingleOrDefault();
                 if (model.ImageUrl == null)
                 {
                     ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
@@ -244,6 +244,7 @@ namespace NORLENIA.Data.Controllers
                 else
                 {
                     ImageMaketing image = iamgeRepository.GetById(model.Id);
+                    if (image == null) return HttpNotFound();
                     image.Title = model.Title;
                     // OrderID is not copied from the model on this path; TryUpdateModel below
                     // binds matching request values onto the entity.
@@ -256,9 +257,9 @@ namespace NORLENIA.Data.Controllers
                     SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
                 }
             }
+            // Invalid input is shown again with its errors; after a save the form is reset.
+            if (!ModelState.IsValid) return View(model);
             ModelState.Clear();
-            // The form is always reset after this post, so entered values are not kept when
-            // validation fails.
             return View(new ImageMaketingModels() { OrderId = iamgeRepository.GetOrder(), Status = true });
 
         }
@@ -270,6 +271,7 @@ namespace NORLENIA.Data.Controllers
 
             int id = ConvertType.ToInt(Request.Params["id"]);
             ImageMaketing model = iamgeRepository.GetById(id);
+            if (model == null) return HttpNotFound();
 
             // Status and OrderID go through conversions, so null stored values become false and
             // the ConvertType.ToInt result.
@@ -316,25 +318,22 @@ namespace NORLENIA.Data.Controllers
                 }
 
 
-                model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;               
+                ImageMaketing mode = iamgeRepository.GetById(model.Id);
+                if (mode == null) return HttpNotFound();
+                // Binding excludes ImageUrl, so without a new file the stored image stays.
+                model.ImageUrl = imageurl ?? mode.ImageUrl;
                 
                 if (model.ImageUrl == null)
                 {
                     ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
                     return View(model);
                 }
-                // A detached entity is built with every field taken from the form and handed to
-                // Update, replacing the stored values.
-                ImageMaketing mode = new ImageMaketing
-                {
-                    Id = model.Id,
-                    Title = model.Title,
-                    ImageUrl = model.ImageUrl,
-                    Description = model.Description,
-                    Status = model.Status,
-                    OrderID = model.OrderId
-                };
-                iamgeRepository.Update(mode);
+                // The stored row takes every field from the form.
+                mode.Title = model.Title;
+                mode.ImageUrl = model.ImageUrl;
+                mode.Description = model.Description;
+                mode.Status = model.Status;
+                mode.OrderID = model.OrderId;
                 iamgeRepository.SaveChanges();
                 SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
             }
@@ -361,9 +360,9 @@ namespace NORLENIA.Data.Controllers
         public ActionResult GetImg(int id)
         {
 
-            // SingleOrDefault returns null for an unknown id, and reading ImageUrl from it then
-            // throws.
-            string ImageUrl = iamgeRepository.GetAll().Where(p => p.Id == id).SingleOrDefault().ImageUrl;
+            // An unknown id, or an item without an image, is not found.
+            string ImageUrl = iamgeRepository.GetAll().Where(p => p.Id == id).Select(p => p.ImageUrl).SingleOrDefault();
+            if (ImageUrl == null) return HttpNotFound();
             // The stored path is a virtual one: mapped to the file on disk, sent with a fixed
             // image/jpg content type, whatever the real format.
             return File(Server.MapPath(ImageUrl), "image/jpg");

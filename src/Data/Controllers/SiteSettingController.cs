@@ -39,7 +39,7 @@ namespace NORLENIA.Data.Controllers
                 
                 string path = null;
                 string directoryUpload = NORLENIA.Data.Models.AppGlobalModel.Instance.PathImageSlider;
-                if (file != null && file.ContentLength > 0 && file.ContentType.Contains("image"))
+                if (file != null && file.ContentLength > 0 && file.ContentType.Contains("image") && ArticlesController.IsImageFileName(file.FileName))
                 {
                     string fileName = System.IO.Path.GetFileName(file.FileName);
                     file.SaveAs(System.IO.Path.Combine(Server.MapPath(directoryUpload), fileName));

@@ -145,6 +145,7 @@ namespace NORLENIA.Data.Controllers
 
             }
             ViewBag.listArticles = articlesRepository.getPathArticles();
+            if (!ModelState.IsValid) return View(model);
             return View(new SliderViewModel() { OrderID = sliderRepository.GetOrder(), IsShow = true });
         }
 
@@ -197,6 +198,7 @@ namespace NORLENIA.Data.Controllers
 
             }
             ViewBag.listArticles = articlesRepository.getPathArticles();
+            if (!ModelState.IsValid) return View(model);
             return View(new SliderViewModel());
         }
 
@@ -205,6 +207,7 @@ namespace NORLENIA.Data.Controllers
         {
             int sliderID = ConvertType.ToInt(Request.Params["id"]);
             News_Slider slider = sliderRepository.GetById(sliderID);
+            if (slider == null) return HttpNotFound();
             ViewBag.listArticles = articlesRepository.getPathArticles();
             return View(new SliderViewModel()
             {
@@ -214,8 +217,8 @@ namespace NORLENIA.Data.Controllers
                 Description = slider.Description,
                 IsShow = Convert.ToBoolean(slider.IsShow),
                 Target = slider.Target,
-                NavigatorURL = (string.Compare(slider.NavigatorURL, "https://") > 0) ? slider.NavigatorURL.Substring(8, slider.NavigatorURL.Length - 8) : slider.NavigatorURL.Substring(7, slider.NavigatorURL.Length - 7),
-                HttpName = (string.Compare(slider.NavigatorURL, "https://") > 0) ? "https://" : "http://",
+                NavigatorURL = slider.NavigatorURL.StartsWith("https://") ? slider.NavigatorURL.Substring(8) : slider.NavigatorURL.StartsWith("http://") ? slider.NavigatorURL.Substring(7) : slider.NavigatorURL,
+                HttpName = sliderRepository.Gethttp(slider.NavigatorURL),
                 OrderID = ConvertType.ToInt(slider.OrderID),
                 ImageThumbURL = slider.ImageThumbURL
             });
@@ -259,7 +262,8 @@ namespace NORLENIA.Data.Controllers
                     IsShow = model.IsShow,
                     OrderID = model.OrderID,
                     NavigatorURL = string.Format("{0}{1}", model.HttpName, model.NavigatorURL),
-                    Target = model.Target
+                    Target = model.Target,
+                    ImageThumbURL = model.ImageThumbURL
                 };
                 sliderRepository.Update(slider);
                 sliderRepository.SaveChanges();
@@ -271,7 +275,8 @@ namespace NORLENIA.Data.Controllers
 
         public ActionResult GetImg(int id)
         {
-            string img = sliderRepository.GetAll().Where(p => p.SliderID == id).SingleOrDefault().ImageURL;
+            string img = sliderRepository.GetAll().Where(p => p.SliderID == id).Select(p => p.ImageURL).SingleOrDefault();
+            if (img == null) return HttpNotFound();
             return File(Server.MapPath(img), "image/jpg");
         }
     }

@@ -114,18 +114,18 @@ namespace NORLENIA.Data.Controllers
                 imageurl = string.Format("{0}/{1}", folderName, fileName);
             }
 
-            // ImageUrl is excluded from binding, so without a new upload it stays null and the
-            // post is rejected.
-            model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;
+            // ImageUrl is excluded from binding: without a new upload a saved video keeps its
+            // stored thumbnail, and a new one is rejected.
+            model.ImageUrl = imageurl ?? videoRepository.GetAll().Where(p => p.Id == model.Id).Select(p => p.ImageUrl).SingleOrDefault();
             
             if (model.ImageUrl == null)
             {
                 ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
                 return View(model);
             }
-            // Clears the home flag on every video before saving, so at most one keeps
-            // ShowPathHome. This runs even if validation then fails, leaving no home video.
-            if (model.ShowPathHome)
+            // Clears the home flag on every video before a valid save, so at most one keeps
+            // ShowPathHome.
+            if (model.ShowPathHome && ModelState.IsValid)
                 ResetShowTrangIndex();
             if (ModelState.IsValid)
             {
@@ -150,6 +150,7 @@ namespace NORLENIA.Data.Controllers
                 else
                 {
                     VideoMaketing image = videoRepository.GetById(model.Id);
+                    if (image == null) return HttpNotFound();
                     image.YoutubeUrl = model.YoutubeUrl;
                     image.Description = model.Description;
                     image.OrderID = model.OrderId;
@@ -198,7 +199,7 @@ namespace NORLENIA.Data.Controllers
                     model.ThumbnailFile.SaveAs(strFilePath);
                     imageurl = string.Format("{0}/{1}", folderName, fileName);
                 }
-                model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;               
+                model.ImageUrl = imageurl ?? videoRepository.GetAll().Where(p => p.Id == model.Id).Select(p => p.ImageUrl).SingleOrDefault();
             
                 if (model.ImageUrl == null)
                 {
@@ -227,6 +228,7 @@ namespace NORLENIA.Data.Controllers
                 else
                 {
                     VideoMaketing image = videoRepository.GetById(model.Id);
+                    if (image == null) return HttpNotFound();
                     image.YoutubeUrl = model.YoutubeUrl;
                     image.Id = image.Id;
                     image.Description = model.Description;
@@ -241,8 +243,9 @@ namespace NORLENIA.Data.Controllers
                 }
             }
            
+            // Invalid input is shown again with its errors; after a save the form is reset.
+            if (!ModelState.IsValid) return View(model);
             ModelState.Clear();
-            // The form is reset after every post, including ones that failed validation.
             return View(new VideoMaketingModel() { OrderId = videoRepository.GetOrder(), Status = true });
 
         }
@@ -254,6 +257,7 @@ namespace NORLENIA.Data.Controllers
 
             int id = ConvertType.ToInt(Request.Params["id"]);
             VideoMaketing model = videoRepository.GetById(id);
+            if (model == null) return HttpNotFound();
             // Null Status or ShowPathHome values convert to false for the form.
             return View(new VideoMaketingModel()
             {
@@ -299,7 +303,10 @@ namespace NORLENIA.Data.Controllers
                     imageurl = string.Format("{0}/{1}", folderName, fileName);
                 }
 
-                model.ImageUrl = imageurl == null ? model.ImageUrl : imageurl;
+                var mode = videoRepository.GetById(model.Id);
+                if (mode == null) return HttpNotFound();
+                // ImageUrl is excluded from binding, so without a new upload the stored one stays.
+                model.ImageUrl = imageurl ?? mode.ImageUrl;
                 
                 if (model.ImageUrl == null)
                 {
@@ -310,9 +317,6 @@ namespace NORLENIA.Data.Controllers
                 // flag from the form.
                 if (model.ShowPathHome)
                     ResetShowTrangIndex();
-                // GetById returns null for an unknown id, and the field assignments below then
-                // throw.
-                var mode = videoRepository.GetById(model.Id);
                 mode.YoutubeUrl = model.YoutubeUrl;
                 mode.ImageUrl = model.ImageUrl;
                 mode.Description = model.Description;
@@ -360,9 +364,9 @@ namespace NORLENIA.Data.Controllers
         public ActionResult GetImg(int id)
         {
 
-            // An unknown id makes SingleOrDefault return null, and reading ImageUrl from it then
-            // throws.
-            string ImageUrl = videoRepository.GetAll().Where(p => p.Id == id).SingleOrDefault().ImageUrl;
+            // An unknown id, or a video without a thumbnail, is not found.
+            string ImageUrl = videoRepository.GetAll().Where(p => p.Id == id).Select(p => p.ImageUrl).SingleOrDefault();
+            if (ImageUrl == null) return HttpNotFound();
             return File(Server.MapPath(ImageUrl), "image/jpg");
 
 

@@ -23,7 +23,7 @@ namespace NORLENIA.Data.Services
             else return ConvertType.ToInt(ObjectContext.News_Slider.Max(l => l.OrderID)) + 1;
         }
         public string Gethttp(string NavigatorURL) {
-            return NavigatorURL.CompareTo("https://") == 1 ? "https://" : "http://";
+            return NavigatorURL.StartsWith("https://") ? "https://" : "http://";
         }
     }
 }
