@@ -117,7 +117,12 @@ namespace Tests
             Assert.Equal("/Articles/GetImg/" + id, b.Url);
             Assert.Equal("PNG", b.Html.Substring(1, 3));
 
-            b.Post("/Articles", Browser.Form("title", "", "comboxMenu", "", "comboxCate", "", "fromdate", "", "todate", "", "btrap_checkitem", id.ToString(), "events", "_delete"));
+            string oldImage = site.Sql("SELECT ImageUrl FROM News_Articles WHERE ArticleID = " + id);
+            b.Post("/Articles/_edit?id=" + id, Multipart(Browser.Form("ArticleID", id.ToString(), "Title", title, "MenuID", menu.ToString(), "CateID", cate.ToString(),
+                "Description", "Mô tả", "Content", "<p>Nội dung</p>", "ImageUrl", oldImage, "OrderId", "2", "Target", "_none", "IsApproved", "true", "_edit", "save"), "ThumbnailFile", "new.png"));
+            Assert.Matches("^2\\|/Content/upload/news/\\w+new.png$", site.Sql("SELECT OrderId || '|' || ImageUrl FROM News_Articles WHERE ArticleID = " + id));
+
+            b.Post("/Articles", Browser.Form("btrap_checkitem", id.ToString(), "events", "_delete"));
             Assert.DoesNotContain(title, b.Text);
             visitor.Get(list);
             Assert.DoesNotContain(title, visitor.Text);
@@ -161,6 +166,14 @@ namespace Tests
             b.Post("/Categories/_add", Browser.Form("CategoryID", "0", "Title", Unique("Khác"), "MenuID", menu.ToString(), "Description", "d",
                 "Target", "_self", "OrderID", "2", "_addnew", "Lưu và thêm mới"));
             Assert.Equal(0, Hidden(b, "CategoryID"));
+            b.Post("/Categories/_edit?id=" + id, Browser.Form("CategoryID", id.ToString(), "Title", title, "MenuID", menu.ToString(), "Description", "d2",
+                "Target", "_self", "OrderID", "3", "IsActive", "true", "_edit", "Lưu"));
+            Assert.Equal(id, Hidden(b, "CategoryID"));
+            Assert.Contains("d2</textarea>", b.Html);
+            int bare = int.Parse(site.Sql("INSERT INTO News_Categories (CultureId, Title, MenuID) VALUES ('vi-VN', 'bare', " + menu + "); SELECT last_insert_rowid();"));
+            b.Get("/Categories/_edit?id=" + bare);
+            Assert.Equal(HttpStatusCode.OK, b.Status);
+            site.Sql("DELETE FROM News_Categories WHERE CategoryID = " + bare);
 
             b.Post("/Categories", Browser.Form("title", title.Substring(10).ToUpper(), "events", "_search"));
             Assert.Contains(">" + title + "</a>", WebUtility.HtmlDecode(b.Html));
@@ -183,6 +196,11 @@ namespace Tests
             Assert.NotEqual(0, id);
             b.Post("/SysMenu/_add", Browser.Form("MenuID", "0", "Title", Unique("Khác"), "OrderID", "2", "_addnew", "Lưu và thêm mới"));
             Assert.Equal(0, Hidden(b, "MenuID"));
+            string url = "/" + Unique("keep").Replace(' ', '-');
+            b.Post("/SysMenu/_add", Browser.Form("MenuID", "0", "Title", "", "MenuUrl", url, "OrderID", "2", "_addnew", "Lưu và thêm mới"));
+            Assert.Contains("value=\"" + url + "\"", b.Html);
+            b.Post("/SysMenu/_edit?id=" + id, Browser.Form("MenuID", id.ToString(), "Title", title, "ImageUrl", "/menu.png", "Target", "_self", "OrderID", "1", "IsActive", "true", "_edit", "Lưu"));
+            Assert.Equal("/menu.png", site.Sql("SELECT ImageUrl FROM News_Menus WHERE MenuID = " + id));
 
             b.Post("/SysMenu", Browser.Form("title", title.Substring(5).ToUpper(), "events", "_search"));
             Assert.Contains(">" + title + "</a>", WebUtility.HtmlDecode(b.Html));
@@ -249,7 +267,8 @@ namespace Tests
             Assert.Contains("<td>" + a + "</td>", WebUtility.HtmlDecode(b.Html));
             Assert.DoesNotContain(c, b.Text);
 
-            b.Post("/Product", Browser.Form("product_title", "", "btrap_checkitem", ida, "submit", "xoa"));
+            string token = Regex.Match(b.Get("/Product"), "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+            b.Post("/Product", Browser.Form("__RequestVerificationToken", token, "product_title", "", "btrap_checkitem", ida, "submit", "xoa"));
             Assert.Equal("1", site.Sql("SELECT IsDeleted FROM Product WHERE ProductID = '" + ida + "'"));
             Assert.Equal("0", site.Sql("SELECT IsDeleted FROM Product WHERE ProductID = '" + idc + "'"));
             b.Post("/Product", Browser.Form("product_title", a, "submit", "tim"));

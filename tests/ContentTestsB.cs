@@ -152,6 +152,7 @@ namespace Tests
             string a = Token(), b = Token();
             int idA = Mail(a);
             Mail(b);
+            site.Sql("INSERT INTO BoxMail (Email, view) VALUES ('nameless@x.test', 0)");
             var admin = Admin();
             admin.Post("/Boxmail", Browser.Form("title", a.ToUpper(), "events", "search"));
             Assert.Contains(a, admin.Text);
@@ -160,6 +161,8 @@ namespace Tests
             admin.Post("/Boxmail", Browser.Form("title", "", "events", "_delete", "btrap_checkitem", idA.ToString()));
             Assert.Equal("0", site.Sql("SELECT COUNT(*) FROM BoxMail WHERE Ten = '" + a + "'"));
             Assert.Equal("1", site.Sql("SELECT COUNT(*) FROM BoxMail WHERE Ten = '" + b + "'"));
+            admin.Get("/Boxmail/_view?id=" + idA);
+            Assert.Equal(System.Net.HttpStatusCode.NotFound, admin.Status);
         }
 
         [Fact]

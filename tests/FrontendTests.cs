@@ -238,6 +238,8 @@ namespace Tests
             Assert.Contains("Hit " + t, browser.Text);
             Assert.DoesNotContain("Hidden " + t, browser.Text);
             Assert.Contains("zebra" + t, browser.Text);
+            browser.Get("/Frontend/Search");
+            Assert.Equal(System.Net.HttpStatusCode.OK, browser.Status);
         }
 
         [Fact]

@@ -125,8 +125,8 @@ namespace NORLENIA.Data.Controllers
                 // ConvertType.ToDateTime, so the two are not treated alike.
                 DateTime tu = fromdate == "" ? DateTime.MinValue : ConvertType.ToDateTime(fromdate);
             // An empty todate means up to now, so articles dated later than the request time are
-            // left out of the result.
-            DateTime den = todate == "" ? System.DateTime.Now : ConvertType.ToDateTime(todate);
+            // left out of the result; a given todate takes in the whole of that day.
+            DateTime den = todate == "" ? System.DateTime.Now : ConvertType.ToDateTime(todate).AddDays(1).AddTicks(-1);
             ViewBag.ListMenu = menuRepository.getAlls().Select(list => new SelectListItem
             {
                 Text = list.Title,
@@ -143,12 +143,10 @@ namespace NORLENIA.Data.Controllers
             LamtuoiMenuTrai();
             int currentPageIndex = page.HasValue ? page.Value - 1 : 0;
 
-            // The filter runs in memory on the full ordered list; an empty title, menu or category
-            // matches everything, but a null title with a non-empty list throws on title.ToLower()
-            // before the IsNullOrEmpty check is reached, because the Contains test is evaluated
-            // first.
+            // The filter runs in memory on the full ordered list; an empty or missing title, menu
+            // or category matches everything.
             return View(ArticlesList().Where(p => p.StatusID == 3)
-                .Where(p => (p.Title.ToLower().Contains(title.ToLower()) || string.IsNullOrEmpty(title))
+                .Where(p => (string.IsNullOrEmpty(title) || p.Title.ToLower().Contains(title.ToLower()))
                             && (p.MenuID == ConvertType.ToInt(comboxMenu) || string.IsNullOrEmpty(comboxMenu))
                             && (p.CateID == ConvertType.ToInt(comboxCate) || string.IsNullOrEmpty(comboxCate))
                             && (p.AddedDate >= tu && p.AddedDate <= den)).ToPagedList(currentPageIndex, defaultPageSize));
@@ -310,9 +308,9 @@ namespace NORLENIA.Data.Controllers
         {
             var id = ConvertType.ToInt(Request.Params["id"]);
             var art = articlesRepository.GetById(id);
+            if (art == null) return HttpNotFound();
             LamtuoiMenuTrai();
-            // IsApproved.Value throws when the stored flag is null, and a missing id makes art
-            // null, so both fail here rather than showing an empty form.
+            // IsApproved.Value throws when the stored flag is null.
             return View(new ArticlesViewModel
                {
                    ArticleID = art.ArticleID,
@@ -397,16 +395,15 @@ namespace NORLENIA.Data.Controllers
                     model.ImageDescription = null;
 
                 }
-                // The stored image is set from src, which is null when no new file was uploaded,
-                // even though model.ImageUrl keeps the previous value for the view.
-                art.ImageUrl = src;
+                // The stored image is the new upload, or else the posted earlier one.
+                art.ImageUrl = model.ImageUrl;
                 art.ImageDescription = model.ImageDescription;
                 art.UpdatedDate = DateTime.Now;
                 art.ModifiedBy = ConvertType.ToGuid(Membership.GetUser(User.Identity.Name).ProviderUserKey);
                 model.NameModifiedBy = User.Identity.Name;
-                // TryUpdateModel runs after the explicit assignments, so any posted field that
-                // binds to News_Articles replaces what was set above before SaveChanges.
-                TryUpdateModel(art);
+                // Only the form's order and link target are bound onto the entity; the other
+                // columns keep the values set above.
+                TryUpdateModel(art, new[] { "OrderId", "Target" });
                 articlesRepository.SaveChanges();
                 SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
             }
@@ -477,13 +474,15 @@ namespace NORLENIA.Data.Controllers
 
             switch (events)
             {
-                // Removes each checked article from the database for good and saves once per item.
+                // Removes each checked article from the database for good and saves once per item;
+                // ids already gone are skipped, here and on restore.
                 case "_delete":
                     if (btrap_checkitem != null)
                     {
                         foreach (var str in btrap_checkitem)
                         {
                             News_Articles item = articlesRepository.GetById(Convert.ToInt32(str));
+                            if (item == null) continue;
                             articlesRepository.Delete(item);
                             articlesRepository.SaveChanges();
                         }
@@ -496,6 +495,7 @@ namespace NORLENIA.Data.Controllers
                         foreach (var str in btrap_checkitem)
                         {
                             News_Articles item = articlesRepository.GetById(Convert.ToInt32(str));
+                            if (item == null) continue;
                             item.StatusID = 3;
                             articlesRepository.SaveChanges();
                         }
@@ -505,12 +505,12 @@ namespace NORLENIA.Data.Controllers
             // Same bounds as the article list: empty fromdate takes every date from
             // DateTime.MinValue, empty todate stops at the request time.
             DateTime tu = fromdate == "" ? DateTime.MinValue : ConvertType.ToDateTime(fromdate);
-            DateTime den = todate == "" ? DateTime.Now : ConvertType.ToDateTime(todate);
+            DateTime den = todate == "" ? DateTime.Now : ConvertType.ToDateTime(todate).AddDays(1).AddTicks(-1);
             
             LamtuoiMenuTrai();
             int currentPageIndex = page.HasValue ? page.Value - 1 : 0;
             return View(ArticlesList().Where(p => p.StatusID == 4)
-                .Where(p => (p.Title.ToLower().Contains(title.ToLower()) || string.IsNullOrEmpty(title))
+                .Where(p => (string.IsNullOrEmpty(title) || p.Title.ToLower().Contains(title.ToLower()))
                             && (p.MenuID == ConvertType.ToInt(comboxMenu) || string.IsNullOrEmpty(comboxMenu))
                             && (p.CateID == ConvertType.ToInt(comboxCate) || string.IsNullOrEmpty(comboxCate))
                             && (p.AddedDate >= tu && p.AddedDate <= den)).ToPagedList(currentPageIndex, defaultPageSize));
@@ -536,9 +536,10 @@ namespace NORLENIA.Data.Controllers
         }
         public ActionResult GetImg(int id)
         {
-            // SingleOrDefault returns null for an unknown id, so reading ImageUrl throws. The
-            // result is always sent as image/jpg, whatever the file type.
-            String _img = articlesRepository.GetAll().Where(p => p.ArticleID == id).SingleOrDefault().ImageUrl;
+            // An unknown id, or an article without a thumbnail, is not found. The result is
+            // always sent as image/jpg, whatever the file type.
+            String _img = articlesRepository.GetAll().Where(p => p.ArticleID == id).Select(p => p.ImageUrl).SingleOrDefault();
+            if (_img == null) return HttpNotFound();
             return File(Server.MapPath(_img), "image/jpg");
         }
     }

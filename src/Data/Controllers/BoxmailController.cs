@@ -104,8 +104,8 @@ namespace NORLENIA.Data.Controllers
             else
             {
                 // Matches the whole Ten value exactly, ignoring case, not a substring. A row whose
-                // Ten is null throws here.
-                return View(BoxMailList().Where(p => p.Ten.ToLower() == title.ToLower()).ToPagedList(pageIndex, defaultPageSize));
+                // Ten is null does not match.
+                return View(BoxMailList().Where(p => p.Ten != null && p.Ten.ToLower() == title.ToLower()).ToPagedList(pageIndex, defaultPageSize));
             }
         }        
 
@@ -117,10 +117,10 @@ namespace NORLENIA.Data.Controllers
         public ActionResult _view()
         {
 
-            // The id comes from the query or form; a missing or unknown id yields no entity, and
-            // the next line then throws.
+            // The id comes from the query or form; a missing or unknown id is not found.
             int id = ConvertType.ToInt(Request.Params["id"]);
             BoxMail model = boxmailRepository.GetById(id);
+            if (model == null) return HttpNotFound();
             // Opening a message marks it read and saves before it is shown.
             model.view = true;
             boxmailRepository.SaveChanges();

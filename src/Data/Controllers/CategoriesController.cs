@@ -116,7 +116,7 @@ namespace NORLENIA.Data.Controllers
             if (!string.IsNullOrWhiteSpace(title))
                 datas = datas.Where(p => p.Title.ToLower().Contains(title.ToLower())).ToList();
              ViewBags();
-            // In the posted listing a null flag shows as true.
+            // As in the GET listing, a null flag shows as false.
             return View(datas.Select(a => new CategoriesViewModel
             {
                 MenuID = a.MenuID,
@@ -124,11 +124,11 @@ namespace NORLENIA.Data.Controllers
                 MenuTitle = menusRepository.GetById(ConvertType.ToInt(a.MenuID)).Title,
                 CategoryID = a.CategoryID,
                 CategoryURL = a.CategoryURL,
-                AllowGuest = a.AllowGuest ?? true,
+                AllowGuest = a.AllowGuest ?? false,
                 Description = a.Description,
-                IsActive = a.IsActive ?? true,
-                IsChoosen = a.IsChoosen ?? true,
-                ShowMenuChildren = a.ShowMenuChildren ?? true,
+                IsActive = a.IsActive ?? false,
+                IsChoosen = a.IsChoosen ?? false,
+                ShowMenuChildren = a.ShowMenuChildren ?? false,
                 Title = a.Title,
                 Target = a.Target,
                 OrderID = ConvertType.ToInt(a.OrderID)
@@ -248,7 +248,9 @@ namespace NORLENIA.Data.Controllers
                
             }
              ViewBags();
-             // After either branch, a blank add form is returned for the next entry.
+             // Invalid input is shown again with its errors; after either branch, a blank add form
+             // is returned for the next entry.
+             if (!ModelState.IsValid) return View(model);
              return View(new CategoriesViewModel { OrderID = categoriesRepository.GetOrder(), IsActive = true, IsChoosen = true, AllowGuest = true, ShowMenuChildren = true });
         }
         [HttpGet]
@@ -258,6 +260,7 @@ namespace NORLENIA.Data.Controllers
             // Request.Params reads "id" from the query string, form, cookies or server variables.
             var CateId = ConvertType.ToInt(Request.Params["id"]);
             News_Categories entity = categoriesRepository.GetById(CateId);
+            if (entity == null) return HttpNotFound();
             ViewBag.listArticles = articlesRepository.getPathArticles(CateId);
              ViewBags();
             return View(new CategoriesViewModel
@@ -266,12 +269,12 @@ namespace NORLENIA.Data.Controllers
                 MenuID = entity.MenuID,
                 Title = entity.Title,
                 Target = entity.Target,
-                AllowGuest = entity.AllowGuest.Value,
-                ShowMenuChildren = entity.ShowMenuChildren.Value,
+                AllowGuest = System.Convert.ToBoolean(entity.AllowGuest),
+                ShowMenuChildren = System.Convert.ToBoolean(entity.ShowMenuChildren),
                 CategoryID = entity.CategoryID,
                 CategoryURL = entity.CategoryURL,                
-                IsChoosen = entity.IsChoosen.Value,
-                IsActive = entity.IsActive.Value,
+                IsChoosen = System.Convert.ToBoolean(entity.IsChoosen),
+                IsActive = System.Convert.ToBoolean(entity.IsActive),
                 Description = entity.Description,
                 OrderID = ConvertType.ToInt(entity.OrderID)
             });
@@ -310,8 +313,7 @@ namespace NORLENIA.Data.Controllers
                 
             }
              ViewBags();
-            // After saving, the view gets an empty model instead of the edited values.
-            return View(new CategoriesViewModel { });
+            return View(model);
         }
     }
 }

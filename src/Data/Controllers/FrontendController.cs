@@ -361,8 +361,8 @@ namespace NORLENIA.Data.Controllers
             ViewData["search"] = id;
             int startset = (page ?? 1) - 1;
             // Matching is case-insensitive because the key and every searched field are
-            // lowercased.
-            string key = id == null ? null : id.ToLower();
+            // lowercased; no key matches every article.
+            string key = id == null ? "" : id.ToLower();
             // ToList loads all articles before filtering, so the search and paging run in memory;
             // only published and approved articles are returned.
             var rs = articlesRepository.GetAll().ToList().Where(p => (p.Title.ToLower().Contains(key) || p.Content.ToLower().Contains(key) || p.Description.ToLower().Contains(key))

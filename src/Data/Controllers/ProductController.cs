@@ -42,9 +42,11 @@ namespace NORLENIA.Data.Controllers
             IEnumerable<Product> product = ProductList();
             switch (submit)
             {
-                // Only the submit value "xoa" marks the ticked products as deleted. Any other
-                // value just lists them.
+                // Only the submit value "xoa" marks the ticked products as deleted, and only from
+                // a post of the list's own form (its anti-forgery token). Any other value just
+                // lists them.
                 case "xoa":
+                    new ValidateAntiForgeryTokenAttribute().OnAuthorization(new AuthorizationContext { HttpContext = HttpContext });
                     // When no box is ticked, no btrap_checkitem values are posted and the array is
                     // null.
                     if (btrap_checkitem != null)

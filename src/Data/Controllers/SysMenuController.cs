@@ -242,8 +242,10 @@ namespace NORLENIA.Data.Controllers
                 }
             }
             
-            // After saving, a blank form is returned so the next entry can be typed straight away.
-            // Its order comes from GetOrder, as in the GET _add action.
+            // Invalid input is shown again with its errors. After saving, a blank form is returned
+            // so the next entry can be typed straight away. Its order comes from GetOrder, as in the
+            // GET _add action.
+            if (!ModelState.IsValid) return View(model);
             ModelState.Clear();
             var model2 = new MenuViewModel()
             {
@@ -264,6 +266,7 @@ namespace NORLENIA.Data.Controllers
             // posted form.
             var id = ConvertType.ToInt(Request.Params["id"]);
             var model = menuRepository.GetById(id);
+            if (model == null) return HttpNotFound();
             // The article list for this menu entry is passed to the view beside the form model.
             ViewBag.listArticles = articlesRepository.getPathArticles(id);
 
@@ -308,6 +311,7 @@ namespace NORLENIA.Data.Controllers
                     ShowMenuChildren = false,
                     OrderID = model.OrderID,
                     Target = model.Target,
+                    ImageUrl = model.ImageUrl,
                     AddedBy = (System.Guid)Membership.GetUser(User.Identity.Name).ProviderUserKey
                 };
                 menuRepository.Update(model1);

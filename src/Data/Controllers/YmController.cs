@@ -102,6 +102,7 @@ namespace NORLENIA.Data.Controllers
                 {
                     //update 
                     var objYM = ymRepository.GetById(model.Id);
+                    if (objYM == null) return HttpNotFound();
                     objYM.YM = model.YM;
                     objYM.DescriptionEn = model.DescriptionEN;
                     objYM.Description = model.Description;
@@ -144,6 +145,7 @@ namespace NORLENIA.Data.Controllers
                 {
                     //update 
                     var objYM = ymRepository.GetById(model.Id);
+                    if (objYM == null) return HttpNotFound();
                     objYM.YM = model.YM;
                     objYM.Id = objYM.Id;
                     objYM.DescriptionEn = model.DescriptionEN;
@@ -155,6 +157,7 @@ namespace NORLENIA.Data.Controllers
                     SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
                 }
             }
+            if (!ModelState.IsValid) return View(model);
             ModelState.Clear();
             return View(new NORLENIA.MVC.NET.Models.YmModel() { OrderId = ymRepository.GetOrder(), Status = true });
         }
@@ -165,6 +168,7 @@ namespace NORLENIA.Data.Controllers
         {
             var id = Utils.ConvertType.ToInt(Request.Params["id"]);
             var objYM = ymRepository.GetById(id);
+            if (objYM == null) return HttpNotFound();
             return View(new NORLENIA.MVC.NET.Models.YmModel()
             {
                 Id = objYM.Id,
