@@ -152,6 +152,21 @@ namespace Tests
             string password = Regex.Match(body, "Mật khẩu: <strong>([^<]+)</strong>").Groups[1].Value;
             browser.SignIn(user, password).Get("/Account/ChangePassword");
             Assert.Equal("/Account/ChangePassword", browser.Url);
+
+            // A mail that can't be sent leaves the password as it was.
+            string port = site.Sql("SELECT Value FROM Sys_Setting WHERE Name = 'MailPort'");
+            site.Sql("UPDATE Sys_Setting SET Value = '" + SiteFixture.FreePort() + "' WHERE Name = 'MailPort'");
+            try
+            {
+                new Browser(site).Post("/Account/ForgotPassword", Browser.Form("Email", user + "@x.test"));
+            }
+            finally
+            {
+                site.Sql("UPDATE Sys_Setting SET Value = '" + port + "' WHERE Name = 'MailPort'");
+            }
+            var again = new Browser(site).SignIn(user, password);
+            again.Get("/Account/ChangePassword");
+            Assert.Equal("/Account/ChangePassword", again.Url);
         }
 
         [Fact]

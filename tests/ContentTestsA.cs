@@ -91,6 +91,9 @@ namespace Tests
             b.Get("/Admin/Settings");
             Assert.Contains("name=\"PathImageNews\"", b.Html);
             Assert.Contains("Máy chủ SMTP", b.Text);
+
+            b.Get("/Home/ChangeCurrentCulture/0");
+            Assert.Equal("/Home", b.Url);
         }
 
         [Fact]

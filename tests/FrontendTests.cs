@@ -61,6 +61,7 @@ namespace Tests
             int intro = Menu("Intro " + t, "IDGioiThieu_vn");
             int projects = Menu("Projects " + t, "IDDuAn_vn");
             int hidden = Menu("Hidden " + t, null, false);
+            site.Sql("INSERT INTO News_Categories (CultureId, Title, MenuID, IsActive, ShowMenuChildren) VALUES ('vi-VN', 'Child " + t + "', " + intro + ", 1, 1)");
             Articles(Row(intro, 0, "Welcome " + t));
             Articles(Enumerable.Range(1, 5).Select(i => Row(projects, 0, "Project" + i + " " + t)).ToArray());
             site.Sql("INSERT INTO News_Slider (Title, ImageURL, IsShow, OrderID) VALUES ('s', '/shown-" + t + ".png', 1, 1), ('h', '/hidden-" + t + ".png', 0, 2)");
@@ -71,6 +72,7 @@ namespace Tests
             Assert.Contains("Project4 " + t, browser.Text);
             Assert.DoesNotContain("Project5 " + t, browser.Text);
             Assert.Contains("href=\"/m" + intro + "/intro-" + t + "\"", browser.Html);
+            Assert.Contains(">Child " + t + "</a>", browser.Html);
             Assert.DoesNotContain("Hidden " + t, browser.Text);
             Assert.Contains("/shown-" + t + ".png", browser.Html);
             Assert.DoesNotContain("/hidden-" + t + ".png", browser.Html);

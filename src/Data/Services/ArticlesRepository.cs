@@ -99,7 +99,7 @@ namespace NORLENIA.Data.Services
             List<string> ms = new List<string>();
             foreach (News_Articles a in articles)
             {
-                ms.Add(string.Format("m{0}/c{1}/t{2}/{3}.html", a.MenuID, a.CateID, a.ArticleID, a.Title.StripDiacritics()));
+                ms.Add(string.Format("/m{0}/c{1}/t{2}/{3}.html", a.MenuID, a.CateID, a.ArticleID, a.Title.StripDiacritics()));
             }
             return ms;
         }

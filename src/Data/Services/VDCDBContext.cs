@@ -147,14 +147,16 @@ namespace NORLENIA.Data.Services
         {
             string sCacheKey = CacheKey + "_include";
 
-            var result = CacheManager.GetCache(sCacheKey) as IEnumerable<T>;
+            // The cached list is kept with its include path, and only given back for the same one.
+            var cached = CacheManager.GetCache(sCacheKey) as Tuple<string, IEnumerable<T>>;
+            var result = cached != null && cached.Item1 == include ? cached.Item2 : null;
 
             if (result == null)
             {
                 var allObjects = ObjectContext.CreateObjectSet<T>();
                 result = allObjects.Include(include).ToList();
 
-                CacheManager.SetCache(sCacheKey, result);
+                CacheManager.SetCache(sCacheKey, Tuple.Create(include, result));
             }
 
             return result;

@@ -40,6 +40,7 @@ namespace NORLENIA.MVC.NET
                 {
                     var childLink = new TagBuilder("a");
                     childLink.MergeAttribute("href", category.CategoryURL ?? string.Format("/m{0}/c{1}/{2}", category.MenuID, category.CategoryID, category.Title));
+                    childLink.SetInnerText(category.Title);
                     builder.InnerHtml += childLink.ToString();
                 }
 
@@ -47,6 +48,7 @@ namespace NORLENIA.MVC.NET
                 strmenu += link.ToString(System.Web.Mvc.TagRenderMode.StartTag); //<a>
                 strmenu += HttpUtility.HtmlEncode(item.Title);
                 strmenu += link.ToString(System.Web.Mvc.TagRenderMode.EndTag); //</a>
+                strmenu += builder.InnerHtml; // the child category links
                 strmenu += builder.ToString(System.Web.Mvc.TagRenderMode.EndTag); //</li>
             }
 

@@ -64,7 +64,10 @@ namespace NORLENIA.MVC.NET.Controllers
                 {
                     var u = NORLENIA.MVC.NET.Models.UserProfile.GetUserProfile(dr["username"].ToString());
                     if(u != null)
-                    u.ZoneID = int.Parse(dr["position"].ToString());
+                    {
+                        u.ZoneID = int.Parse(dr["position"].ToString());
+                        u.Save();
+                    }
                 }
                 a.Close();
             }
@@ -393,6 +396,8 @@ namespace NORLENIA.MVC.NET.Controllers
                         {
                             Mailing m = new Mailing();
                             string messageErr = "";
+                            // The new password is only set once the mail that carries it is sent.
+                            string newPassword = Guid.NewGuid().ToString("N").Substring(0, 10);
                             StringBuilder sb = new StringBuilder();
                             sb.AppendLine("<div style='font-size:12pt; font-family : Georgia,Times,'Times New Roman',serif ;color: #666666'>");
                             sb.AppendLine("<h2 align='center' style='color:#DF591E;'>Hệ Thống Quản Trị Hồ Sơ Công Trình - Sơn Valdalor</h2>");
@@ -400,7 +405,7 @@ namespace NORLENIA.MVC.NET.Controllers
                             sb.AppendLine("Xin chào bạn: <strong>" + user.UserName + "</strong><br/>");
                             sb.AppendLine("Tài khoản của bạn đã được reset lại mật khẩu với thông tin : <br/>");
                             sb.AppendLine("Tên đăng nhập : <strong>" + user.UserName + "</strong><br/>");
-                            sb.AppendLine("Mật khẩu: <strong>" + user.ResetPassword() + "</strong><br/>");
+                            sb.AppendLine("Mật khẩu: <strong>" + newPassword + "</strong><br/>");
                             sb.AppendLine("Email: <strong>" + model.Email + "</strong><br/>");
                             sb.AppendLine("Hãy đăng nhập vào hệ thống theo link sau và đổi mật khẩu ngay lần đầu tiên sử dụng: <a href='http://portal.example/'>http://portal.example/</a> <br/>");
                             sb.AppendLine("Chúc bạn ngày làm việc vui vẻ!<br/>Trân trọng!</p></div>");
@@ -411,7 +416,7 @@ namespace NORLENIA.MVC.NET.Controllers
                             }
                             else
                             {
-                                
+                                user.ChangePassword(user.ResetPassword(), newPassword);
                                 AddNotification(NotifyType.Success, "Mật khẩu mới đã được gửi tới email của bạn. Vui lòng check mail và thử lại thông tin đăng nhập");
                             }
                         }

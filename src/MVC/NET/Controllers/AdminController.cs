@@ -36,15 +36,18 @@ namespace NORLENIA.MVC.NET.Controllers
             return View(data);
         }
 
-        [HttpPost, ValidateInput(false)]
+        [HttpPost, ValidateInput(false), ValidateAntiForgeryToken]
         public ActionResult Settings(AppGlobalModel model)
         {
-            // The posted model is saved as is and then redisplayed, so the form shows what was
+            // A valid posted model is saved and then redisplayed, so the form shows what was
             // submitted.
-            AppGlobalModel.Save(model);
+            if (ModelState.IsValid)
+            {
+                AppGlobalModel.Save(model);
 
-            // Add notification
-            AddNotification(NotifyType.Success, System.Web.Translate.T("app.message", "Your settings updated"), false);
+                // Add notification
+                AddNotification(NotifyType.Success, System.Web.Translate.T("app.message", "Your settings updated"), false);
+            }
 
             return View(model);
         }

@@ -51,7 +51,7 @@ namespace NORLENIA.MVC.NET.Controllers
         {
             SessionManager.CurrentCulture = id;
             Session["CurrentCulture"] = id;
-            return Redirect(Request.UrlReferrer.ToString());
+            return Redirect(Request.UrlReferrer == null ? Url.Action("Index") : Request.UrlReferrer.ToString());
         }
     }
 }

@@ -18,11 +18,11 @@ namespace NORLENIA.MVC.NET.Models
             {
                 if (factor > 1)
                 {
-                    height = (int)(targetSize.Height / factor);
+                    height = (int)(targetSize.Width / factor);
                 }
                 else
                 {
-                    width = (int)(targetSize.Width * factor);
+                    width = (int)(targetSize.Height * factor);
                 }
             }
             else

@@ -384,34 +384,34 @@ namespace NORLENIA.MVC.NET.Models
         public bool IsAdmin
         {
             // Each role property queries the role provider on every read and checks only the first
-            // role returned, lower-cased. A user with no roles makes the [0] index throw.
-            get { return Roles.GetRolesForUser(UserName)[0].ToLower().Equals("administrator"); }
+            // role returned, lower-cased. A user with no roles has none of them.
+            get { return Roles.GetRolesForUser(UserName).Take(1).Any(r => r.ToLower().Equals("administrator")); }
         }
         [SettingsAllowAnonymous(false)]
         public bool IsSale
         {
-            get{return Roles.GetRolesForUser(UserName)[0].ToLower().Equals("nhân viên bán hàng");
+            get{return Roles.GetRolesForUser(UserName).Take(1).Any(r => r.ToLower().Equals("nhân viên bán hàng"));
             }
         }
         [SettingsAllowAnonymous(false)]
         public bool IsDirectSale
         {
             get{
-                return Roles.GetRolesForUser(UserName)[0].ToLower().Equals("quản lý bán hàng");
+                return Roles.GetRolesForUser(UserName).Take(1).Any(r => r.ToLower().Equals("quản lý bán hàng"));
             }
         }
         [SettingsAllowAnonymous(false)]
         public bool IsDirectArea
         {
             get{
-                return Roles.GetRolesForUser(UserName)[0].ToLower().Equals("trưởng phòng bán hàng khu vực");
+                return Roles.GetRolesForUser(UserName).Take(1).Any(r => r.ToLower().Equals("trưởng phòng bán hàng khu vực"));
             }
         }
         [SettingsAllowAnonymous(false)]
         public bool IsDirectZone
         {
             get{
-                return Roles.GetRolesForUser(UserName)[0].ToLower().Equals("giám đốc bán hàng miền");
+                return Roles.GetRolesForUser(UserName).Take(1).Any(r => r.ToLower().Equals("giám đốc bán hàng miền"));
             }
         }
         #endregion
