@@ -40,14 +40,12 @@ namespace NORLENIA.MVC.NET.Controllers
         public ActionResult Settings(AppGlobalModel model)
         {
             // A valid posted model is saved and then redisplayed, so the form shows what was
-            // submitted.
-            if (ModelState.IsValid)
-            {
-                AppGlobalModel.Save(model);
+            // submitted; an invalid one is redisplayed with its errors and saves nothing.
+            if (!ModelState.IsValid) return View(model);
+            AppGlobalModel.Save(model);
 
-                // Add notification
-                AddNotification(NotifyType.Success, System.Web.Translate.T("app.message", "Your settings updated"), false);
-            }
+            // Add notification
+            AddNotification(NotifyType.Success, System.Web.Translate.T("app.message", "Your settings updated"), false);
 
             return View(model);
         }
