@@ -18,12 +18,12 @@ namespace NORLENIA.Data.Controllers
     {
         private const int defaultPageSize = 20;
 
-        private IFancyBoxRepository facyboxRepository;
+        private IFancyBoxRepository fancyBoxRepository;
         private IArticlesRepository articlesRepository;
 
-        public FancyBoxController(IFancyBoxRepository facyboxRepository, IArticlesRepository articlesRepository)
+        public FancyBoxController(IFancyBoxRepository fancyBoxRepository, IArticlesRepository articlesRepository)
         {
-            this.facyboxRepository = facyboxRepository;
+            this.fancyBoxRepository = fancyBoxRepository;
             this.articlesRepository = articlesRepository;
         }
 
@@ -33,13 +33,13 @@ namespace NORLENIA.Data.Controllers
         {
             ViewBag.listArticles = articlesRepository.getPathArticles();
             NORLENIA.MVC.NET.Models.FancyBoxViewModel item;
-            if (facyboxRepository.Count() == 0)
+            if (fancyBoxRepository.Count() == 0)
             {
                 item = new NORLENIA.MVC.NET.Models.FancyBoxViewModel();
             }
             else
             {
-                var entity = facyboxRepository.GetAll().FirstOrDefault();
+                var entity = fancyBoxRepository.GetAll().FirstOrDefault();
                 item = new NORLENIA.MVC.NET.Models.FancyBoxViewModel()
                 {
                     id = entity.id,
@@ -88,16 +88,16 @@ namespace NORLENIA.Data.Controllers
                     };
                     if (model.id == 0)
                     {
-                        facyboxRepository.Add(item);
-                        facyboxRepository.SaveChanges();
+                        fancyBoxRepository.Add(item);
+                        fancyBoxRepository.SaveChanges();
                         model.id = item.id;
                         SuccessNotification(Translate.T("app.validate.message", "Insert success!"), true);
                     }
                     else
                     {
                         item.id = model.id;
-                        facyboxRepository.Update(item);
-                        facyboxRepository.SaveChanges();
+                        fancyBoxRepository.Update(item);
+                        fancyBoxRepository.SaveChanges();
                         SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
                     }
                 }
@@ -113,7 +113,7 @@ namespace NORLENIA.Data.Controllers
 
         public ActionResult GetImg(int id)
         {
-            var item = (from p in facyboxRepository.GetAll() where p.id == id select p.ImageUrl).SingleOrDefault();
+            var item = (from p in fancyBoxRepository.GetAll() where p.id == id select p.ImageUrl).SingleOrDefault();
             if (item == null) return HttpNotFound();
             return File(Server.MapPath(item), "image/jpg");
         }

@@ -16,19 +16,19 @@ namespace NORLENIA.Data.Controllers
     {
         const int defaultPageSize = 15;
         private ISliderRepository sliderRepository;
-        private IMenusRepository menuRepositpry;
+        private IMenusRepository menuRepository;
         private IArticlesRepository articlesRepository;
         private ICategoriesRepository cateRepository;
         private IVideoMaketingRepository videoMaketingRepository;
         private IImageMaketingRepository imageMaketingRepository;
         private IBoxMailRepository boxmailRepository;
 
-        public FrontendController(IArticlesRepository articlesRepository, ICategoriesRepository cateRepository, ISliderRepository sliderRepository, IMenusRepository menuRepositpry, IVideoMaketingRepository videoMaketingRepository, IImageMaketingRepository imageMaketingRepository, IBoxMailRepository boxmailRepository)
+        public FrontendController(IArticlesRepository articlesRepository, ICategoriesRepository cateRepository, ISliderRepository sliderRepository, IMenusRepository menuRepository, IVideoMaketingRepository videoMaketingRepository, IImageMaketingRepository imageMaketingRepository, IBoxMailRepository boxmailRepository)
         {
             this.articlesRepository = articlesRepository;
             this.cateRepository = cateRepository;
             this.sliderRepository = sliderRepository;
-            this.menuRepositpry = menuRepositpry;
+            this.menuRepository = menuRepository;
             this.videoMaketingRepository = videoMaketingRepository;
             this.imageMaketingRepository = imageMaketingRepository;
             this.boxmailRepository = boxmailRepository;
@@ -87,7 +87,7 @@ namespace NORLENIA.Data.Controllers
         {
             // The menu must exist before listing; an unknown or unparsable id redirects to NoFind
             // instead of showing an empty page.
-            var menu = menuRepositpry.GetById(ConvertType.ToInt(m));
+            var menu = menuRepository.GetById(ConvertType.ToInt(m));
             if (menu == null) return RedirectToAction("NoFind", "Frontend");
             ViewBag.MyTitles = menu.Title;
             // MvcPaging takes a zero-based page index, so the 1-based page from the query is
@@ -112,7 +112,7 @@ namespace NORLENIA.Data.Controllers
         {
             // The products menu id is picked by culture, so the same action serves both languages.
             var id_sanpham = (MVC.NET.Globals.CurrentCulture == "vi-VN" ? Data.Models.AppGlobalModel.Instance.IDSanPham_vn : Data.Models.AppGlobalModel.Instance.IDSanPham_en);
-            var menu = menuRepositpry.GetById(ConvertType.ToInt(id_sanpham));
+            var menu = menuRepository.GetById(ConvertType.ToInt(id_sanpham));
             if (menu == null) return RedirectToAction("NoFind", "Frontend");
             ViewBag.MyTitles = "SẢN PHẨM";
             int startset = (page ?? 1) - 1;
@@ -142,7 +142,7 @@ namespace NORLENIA.Data.Controllers
         public ActionResult du_an(int? page)
         {
             var id_duan = MVC.NET.Globals.CurrentCulture == "vi-VN" ? Data.Models.AppGlobalModel.Instance.IDDuAn_vn : Data.Models.AppGlobalModel.Instance.IDDuAn_en;
-            var menu = menuRepositpry.GetById(ConvertType.ToInt(id_duan));
+            var menu = menuRepository.GetById(ConvertType.ToInt(id_duan));
             if (menu == null) return RedirectToAction("NoFind", "Frontend");
             ViewBag.MyTitles = "DỰ ÁN";
             int startset = (page ?? 1) - 1;
@@ -200,7 +200,7 @@ namespace NORLENIA.Data.Controllers
             // redirect to NoFind.
             try
             {
-                var menu = menuRepositpry.GetById(ConvertType.ToInt(m));
+                var menu = menuRepository.GetById(ConvertType.ToInt(m));
                 // SingleOrDefault needs menu, category and article ids to match together; a link
                 // with a wrong menu or category is treated as not found.
                 var art = articlesRepository.GetAll().Where(p => p.MenuID == ConvertType.ToInt(m)
@@ -210,7 +210,7 @@ namespace NORLENIA.Data.Controllers
                 if (art == null) return RedirectToAction("NoFind", "Frontend");
 
                 // Update Viewcount
-                articlesRepository.UpdataViewCount(art.ArticleID);
+                articlesRepository.UpdateViewCount(art.ArticleID);
 
                 ViewBag.MyTitles = menu.Title;
 
@@ -368,7 +368,7 @@ namespace NORLENIA.Data.Controllers
             var rs = articlesRepository.GetAll().ToList().Where(p => (p.Title.ToLower().Contains(key) || p.Content.ToLower().Contains(key) || p.Description.ToLower().Contains(key))
                 && (p.StatusID == 3 && p.IsApproved == true)
                 ).ToPagedList(startset, defaultPageSize);
-            return View(new SearchtViewModel { listSearch = rs, noidungtim = id });
+            return View(new SearchViewModel { listSearch = rs, noidungtim = id });
         }
         #endregion
 

@@ -33,17 +33,17 @@ namespace NORLENIA.Data.Controllers
     public class ImageMaketingController : AdminBaseController
     {
         private const int defaultPageSize = 20;
-        private IImageMaketingRepository iamgeRepository;
-        public ImageMaketingController(IImageMaketingRepository iamgeRepository)
+        private IImageMaketingRepository imageRepository;
+        public ImageMaketingController(IImageMaketingRepository imageRepository)
         {
-            this.iamgeRepository = iamgeRepository;
+            this.imageRepository = imageRepository;
         }
         /// <summary>
         /// No ordering is applied, so list order is whatever the repository returns.
         /// </summary>
         private IList<ImageMaketing> ImageList()
         {
-            return iamgeRepository.GetAll().ToList<ImageMaketing>();
+            return imageRepository.GetAll().ToList<ImageMaketing>();
 
         }
         [AdminAuthorize]
@@ -69,12 +69,12 @@ namespace NORLENIA.Data.Controllers
                     {
                         // Convert.ToInt32 throws on non-numeric text, unlike ConvertType.ToInt
                         // used elsewhere.
-                        ImageMaketing model = iamgeRepository.GetById(Convert.ToInt32(iddelete));
+                        ImageMaketing model = imageRepository.GetById(Convert.ToInt32(iddelete));
                         if (model != null)
                         {
                             TryUpdateModel(model);
-                            iamgeRepository.Delete(model);
-                            iamgeRepository.SaveChanges();
+                            imageRepository.Delete(model);
+                            imageRepository.SaveChanges();
                         }
                     }
                     SuccessNotification(Translate.T("app.validate.message", "delete success!"), true);
@@ -92,7 +92,7 @@ namespace NORLENIA.Data.Controllers
 
             // New items are pre-filled with the next order value from the repository and start
             // active.
-            return View(new ImageMaketingModels() { OrderId = iamgeRepository.GetOrder(), Status = true });
+            return View(new ImageMaketingModels() { OrderId = imageRepository.GetOrder(), Status = true });
 
         }
         [HttpPost]
@@ -130,7 +130,7 @@ namespace NORLENIA.Data.Controllers
 
             // Binding excludes ImageUrl: without a new file a saved item keeps its stored image,
             // and a new one is rejected below.
-            model.ImageUrl = imageurl ?? iamgeRepository.GetAll().Where(p => p.Id == model.Id).Select(p => p.ImageUrl).SingleOrDefault();
+            model.ImageUrl = imageurl ?? imageRepository.GetAll().Where(p => p.Id == model.Id).Select(p => p.ImageUrl).SingleOrDefault();
             if (model.ImageUrl == null)
             {
                 ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
@@ -158,8 +158,8 @@ namespace NORLENIA.Data.Controllers
                         OrderID = model.OrderId,
                         Status = model.Status
                     };
-                    iamgeRepository.Add(image);
-                    iamgeRepository.SaveChanges();
+                    imageRepository.Add(image);
+                    imageRepository.SaveChanges();
                     // The generated key is copied back so a second submit of the same form updates
                     // the row instead of inserting again.
                     model.Id = image.Id;
@@ -167,14 +167,14 @@ namespace NORLENIA.Data.Controllers
                 }
                 else
                 {
-                    ImageMaketing image = iamgeRepository.GetById(model.Id);
+                    ImageMaketing image = imageRepository.GetById(model.Id);
                     if (image == null) return HttpNotFound();
                     image.Title = model.Title;
                     image.ImageUrl = model.ImageUrl;
                     image.Description = model.Description;
                     image.OrderID = model.OrderId;
                     image.Status = model.Status;
-                    iamgeRepository.SaveChanges();
+                    imageRepository.SaveChanges();
                     SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
                 }
 
@@ -218,7 +218,7 @@ namespace NORLENIA.Data.Controllers
                     imageurl = string.Format("{0}/{1}", folderName, fileName);
                 }
 
-                model.ImageUrl = imageurl ?? iamgeRepository.GetAll().Where(p => p.Id == model.Id).Select(p => p.ImageUrl).SingleOrDefault();
+                model.ImageUrl = imageurl ?? imageRepository.GetAll().Where(p => p.Id == model.Id).Select(p => p.ImageUrl).SingleOrDefault();
                 if (model.ImageUrl == null)
                 {
                     ModelState.AddModelError("error", Translate.T("app.validate.message", "Please imput image!"));
@@ -236,14 +236,14 @@ namespace NORLENIA.Data.Controllers
                         OrderID = model.OrderId,
                         Status = model.Status
                     };
-                    iamgeRepository.Add(image);
-                    iamgeRepository.SaveChanges();
+                    imageRepository.Add(image);
+                    imageRepository.SaveChanges();
                     model.Id = image.Id;
                     SuccessNotification(Translate.T("app.validate.message", "Insert success!"), true);
                 }
                 else
                 {
-                    ImageMaketing image = iamgeRepository.GetById(model.Id);
+                    ImageMaketing image = imageRepository.GetById(model.Id);
                     if (image == null) return HttpNotFound();
                     image.Title = model.Title;
                     // OrderID is not copied from the model on this path; TryUpdateModel below
@@ -253,14 +253,14 @@ namespace NORLENIA.Data.Controllers
                     image.Status = model.Status;
                     image.ImageUrl = model.ImageUrl;
                     TryUpdateModel(image);
-                    iamgeRepository.SaveChanges();
+                    imageRepository.SaveChanges();
                     SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
                 }
             }
             // Invalid input is shown again with its errors; after a save the form is reset.
             if (!ModelState.IsValid) return View(model);
             ModelState.Clear();
-            return View(new ImageMaketingModels() { OrderId = iamgeRepository.GetOrder(), Status = true });
+            return View(new ImageMaketingModels() { OrderId = imageRepository.GetOrder(), Status = true });
 
         }
 
@@ -270,7 +270,7 @@ namespace NORLENIA.Data.Controllers
         {
 
             int id = ConvertType.ToInt(Request.Params["id"]);
-            ImageMaketing model = iamgeRepository.GetById(id);
+            ImageMaketing model = imageRepository.GetById(id);
             if (model == null) return HttpNotFound();
 
             // Status and OrderID go through conversions, so null stored values become false and
@@ -318,7 +318,7 @@ namespace NORLENIA.Data.Controllers
                 }
 
 
-                ImageMaketing mode = iamgeRepository.GetById(model.Id);
+                ImageMaketing mode = imageRepository.GetById(model.Id);
                 if (mode == null) return HttpNotFound();
                 // Binding excludes ImageUrl, so without a new file the stored image stays.
                 model.ImageUrl = imageurl ?? mode.ImageUrl;
@@ -334,7 +334,7 @@ namespace NORLENIA.Data.Controllers
                 mode.Description = model.Description;
                 mode.Status = model.Status;
                 mode.OrderID = model.OrderId;
-                iamgeRepository.SaveChanges();
+                imageRepository.SaveChanges();
                 SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
             }
 
@@ -361,7 +361,7 @@ namespace NORLENIA.Data.Controllers
         {
 
             // An unknown id, or an item without an image, is not found.
-            string ImageUrl = iamgeRepository.GetAll().Where(p => p.Id == id).Select(p => p.ImageUrl).SingleOrDefault();
+            string ImageUrl = imageRepository.GetAll().Where(p => p.Id == id).Select(p => p.ImageUrl).SingleOrDefault();
             if (ImageUrl == null) return HttpNotFound();
             // The stored path is a virtual one: mapped to the file on disk, sent with a fixed
             // image/jpg content type, whatever the real format.

@@ -77,7 +77,7 @@ namespace NORLENIA.Data.Controllers
             if (ModelState.IsValid == true)
             {
                 ModelState.Clear();
-                NORLENIA.Data.Models.AppGlobalModel.SaveGooglealytics(model);
+                NORLENIA.Data.Models.AppGlobalModel.SaveGoogleAnalytics(model);
                 SuccessNotification("Cập nhật thành công cấu hình google Alytics", true);
             }
             return View(model);

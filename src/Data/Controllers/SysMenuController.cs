@@ -114,7 +114,7 @@ namespace NORLENIA.Data.Controllers
                 IsMainMenu = true,
                 AllowGuest = true,
                 CultureId = NORLENIA.MVC.NET.Globals.CurrentCulture,
-                ShowMenuChidren = false,
+                ShowMenuChildren = false,
             };
 
             return View(model);

@@ -24,6 +24,6 @@ namespace NORLENIA.Data.Interfaces
         /// <summary>
         /// Returns whether the view count update took effect.
         /// </summary>
-        bool UpdataViewCount(int t);
+        bool UpdateViewCount(int t);
     }
 }

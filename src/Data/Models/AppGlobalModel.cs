@@ -96,7 +96,7 @@ namespace NORLENIA.Data.Models
             SaveSettings(model, "MailServer", "MailPort", "MailUser", "MailPassword", "MailFrom", "MailEnableSsl");
         }
 
-        public static void SaveGooglealytics(AppGlobalModel model)
+        public static void SaveGoogleAnalytics(AppGlobalModel model)
         {
             SaveSettings(model, "GoogleAnalytics");
         }

@@ -107,7 +107,7 @@ namespace NORLENIA.Data.Services
         /// <summary>
         /// Returns false and saves nothing when no article has this id.
         /// </summary>
-        public Boolean UpdataViewCount(int t)
+        public Boolean UpdateViewCount(int t)
         {
             News_Articles n = GetById(t);
             if (n != null)

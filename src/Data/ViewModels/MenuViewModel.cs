@@ -114,7 +114,7 @@ namespace NORLENIA.Data.ViewModels
 
         [LocalizedDisplayName("app.account", "Show menu Chidren")]
         [Required]
-        public bool ShowMenuChidren
+        public bool ShowMenuChildren
         {
             get;
             set;

@@ -242,7 +242,7 @@ namespace NORLENIA.MVC.NET.Controllers
         {
             ViewData["PasswordLength"] = MembershipService.MinPasswordLength;
 
-            ViewBag.menuleffCreate = "create";
+            ViewBag.menuleftCreate = "create";
             RegisterModel model = new RegisterModel();
             model.Profile = new ProfileModel();
             model.IsNewRecord = true;
@@ -305,7 +305,7 @@ namespace NORLENIA.MVC.NET.Controllers
 
             var profile = new ProfileModel(userName);
             model.Profile = profile;
-            ViewBag.menuleffCreate = "create";
+            ViewBag.menuleftCreate = "create";
             return View(model);
         }
 

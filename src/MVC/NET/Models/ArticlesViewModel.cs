@@ -61,7 +61,7 @@ namespace NORLENIA.MVC.NET.Models
         public Nullable<DateTime> UpdateDate { set; get; }
         public bool IsApproved { set; get; }
         public string MetaDescription { set; get; }
-        public string MetateKeyWord { set; get; }
+        public string MetaKeyWord { set; get; }
         public string Target { set; get; }
         //select list bind
         public IEnumerable<SelectListItem> Cates { set; get; }

@@ -86,10 +86,10 @@ namespace NORLENIA.MVC.NET.Models
                 foreach (var user in allUsers)
                 {
                     var memUser = (MembershipUser)user;
-                    var userProfFile = GetUserProfile(memUser.UserName);
-                    if (userProfFile.ManagerId == tdt.UserName)
+                    var userProfile = GetUserProfile(memUser.UserName);
+                    if (userProfile.ManagerId == tdt.UserName)
                     {
-                        listEmp.Add(userProfFile);                        
+                        listEmp.Add(userProfile);                        
                     }
                 }
                 return listEmp;
@@ -98,10 +98,10 @@ namespace NORLENIA.MVC.NET.Models
             foreach (var user in allUsers)
             {
                 var memUser = (MembershipUser)user;
-                var userProfFile = GetUserProfile(memUser.UserName);
-                if (userProfFile.ManagerId == UserName)
+                var userProfile = GetUserProfile(memUser.UserName);
+                if (userProfile.ManagerId == UserName)
                 {
-                    listEmp.Add(userProfFile);
+                    listEmp.Add(userProfile);
                 }
 
 
@@ -121,9 +121,9 @@ namespace NORLENIA.MVC.NET.Models
             foreach (var user in allUsers)
             {
                 var memUser = (MembershipUser)user;
-                var userProfFile = GetUserProfile(memUser.UserName);
-                if (userProfFile.EmployeeID != "110019" && userProfFile.EmployeeID != "7210005" && !string.IsNullOrWhiteSpace(userProfFile.EmployeeID))
-                    listEmp.Add(userProfFile);
+                var userProfile = GetUserProfile(memUser.UserName);
+                if (userProfile.EmployeeID != "110019" && userProfile.EmployeeID != "7210005" && !string.IsNullOrWhiteSpace(userProfile.EmployeeID))
+                    listEmp.Add(userProfile);
 
 
               

@@ -8,8 +8,8 @@ namespace NORLENIA.Data.ViewModels
     /// <summary>
     /// Paged article results for the search page, plus one string field.
     /// </summary>
-    [KnownType(typeof(SearchtViewModel))]
-    public class SearchtViewModel
+    [KnownType(typeof(SearchViewModel))]
+    public class SearchViewModel
     {
         public IPagedList<News_Articles> listSearch { get; set; }
         public string noidungtim { set; get; }
