@@ -93,9 +93,9 @@ namespace NORLENIA.Data.Controllers
             // MvcPaging takes a zero-based page index, so the 1-based page from the query is
             // shifted down: page 3 with 15 per page skips 30 articles. A missing page means index
             // 0.
-            int startset = (page ?? 1) - 1;
+            int pageIndex = (page ?? 1) - 1;
             // Only published (StatusID 3) and approved articles of this menu are listed.
-            return View(articlesRepository.GetAll().Where(p => p.MenuID == ConvertType.ToInt(m) && p.StatusID == 3 && p.IsApproved == true).ToPagedList(startset, defaultPageSize));
+            return View(articlesRepository.GetAll().Where(p => p.MenuID == ConvertType.ToInt(m) && p.StatusID == 3 && p.IsApproved == true).ToPagedList(pageIndex, defaultPageSize));
 
         }
 
@@ -115,18 +115,18 @@ namespace NORLENIA.Data.Controllers
             var menu = menuRepository.GetById(ConvertType.ToInt(id_sanpham));
             if (menu == null) return RedirectToAction("NoFind", "Frontend");
             ViewBag.MyTitles = "SẢN PHẨM";
-            int startset = (page ?? 1) - 1;
+            int pageIndex = (page ?? 1) - 1;
             // The inner join drops products whose CateID has no matching category, and products
             // are ordered by their category's OrderID rather than by date.
-            var spham = from tin1 in articlesRepository.getAlls()
-                        join dm in cateRepository.getAlls() on tin1.CateID equals dm.CategoryID
+            var spham = from tin in articlesRepository.getAlls()
+                        join dm in cateRepository.getAlls() on tin.CateID equals dm.CategoryID
                         orderby dm.OrderID
-                        select new { tin1, dm };
+                        select new { tin, dm };
             // Published and approved filtering is applied after the join, so the category ordering
             // carries through to the paged list.
-            var hehe = spham.Where(a => a.tin1.MenuID == ConvertType.ToInt(id_sanpham) && a.tin1.StatusID == 3 && a.tin1.IsApproved == true).
-                Select(a => a.tin1);
-            return View(hehe.ToPagedList(startset, defaultPageSize));
+            var products = spham.Where(a => a.tin.MenuID == ConvertType.ToInt(id_sanpham) && a.tin.StatusID == 3 && a.tin.IsApproved == true).
+                Select(a => a.tin);
+            return View(products.ToPagedList(pageIndex, defaultPageSize));
 
         }
 
@@ -145,19 +145,19 @@ namespace NORLENIA.Data.Controllers
             var menu = menuRepository.GetById(ConvertType.ToInt(id_duan));
             if (menu == null) return RedirectToAction("NoFind", "Frontend");
             ViewBag.MyTitles = "DỰ ÁN";
-            int startset = (page ?? 1) - 1;
+            int pageIndex = (page ?? 1) - 1;
             // This local value hides the class constant, so project pages hold 6 items while other
             // lists hold 15.
             int defaultPageSize = 6;
             // Same join and category ordering as the product list, restricted to the projects
             // menu.
-            var duan = from tin1 in articlesRepository.getAlls()
-                       join dm in cateRepository.getAlls() on tin1.CateID equals dm.CategoryID
+            var duan = from tin in articlesRepository.getAlls()
+                       join dm in cateRepository.getAlls() on tin.CateID equals dm.CategoryID
                        orderby dm.OrderID
-                       select new { tin1, dm };
-            var hehe = duan.Where(a => a.tin1.MenuID == ConvertType.ToInt(id_duan) && a.tin1.StatusID == 3 && a.tin1.IsApproved == true).
-                Select(a => a.tin1);
-            return View(hehe.ToPagedList(startset, defaultPageSize));
+                       select new { tin, dm };
+            var projects = duan.Where(a => a.tin.MenuID == ConvertType.ToInt(id_duan) && a.tin.StatusID == 3 && a.tin.IsApproved == true).
+                Select(a => a.tin);
+            return View(projects.ToPagedList(pageIndex, defaultPageSize));
         }
 
         #endregion
@@ -172,13 +172,13 @@ namespace NORLENIA.Data.Controllers
         public ActionResult Media(int? page)
         {
             ViewBag.MyTitles = "Video và Hình ảnh";
-            int startset = (page ?? 1) - 1;
+            int pageIndex = (page ?? 1) - 1;
             // One page index drives both lists, so images and videos always advance together; one
             // list can run out of items before the other.
             var model = new MediaViewModel
             {
-                listImage = imageMaketingRepository.GetAll().Where(p => p.Status == true).ToPagedList(startset, defaultPageSize),
-                listVideo = videoMaketingRepository.GetAll().Where(p => p.Status == true).ToPagedList(startset, defaultPageSize)
+                listImage = imageMaketingRepository.GetAll().Where(p => p.Status == true).ToPagedList(pageIndex, defaultPageSize),
+                listVideo = videoMaketingRepository.GetAll().Where(p => p.Status == true).ToPagedList(pageIndex, defaultPageSize)
             };
             return View(model);
         }
@@ -359,7 +359,7 @@ namespace NORLENIA.Data.Controllers
         public ActionResult Search(string id, int? page)
         {
             ViewData["search"] = id;
-            int startset = (page ?? 1) - 1;
+            int pageIndex = (page ?? 1) - 1;
             // Matching is case-insensitive because the key and every searched field are
             // lowercased; no key matches every article.
             string key = id == null ? "" : id.ToLower();
@@ -367,7 +367,7 @@ namespace NORLENIA.Data.Controllers
             // only published and approved articles are returned.
             var rs = articlesRepository.GetAll().ToList().Where(p => (p.Title.ToLower().Contains(key) || p.Content.ToLower().Contains(key) || p.Description.ToLower().Contains(key))
                 && (p.StatusID == 3 && p.IsApproved == true)
-                ).ToPagedList(startset, defaultPageSize);
+                ).ToPagedList(pageIndex, defaultPageSize);
             return View(new SearchViewModel { listSearch = rs, noidungtim = id });
         }
         #endregion

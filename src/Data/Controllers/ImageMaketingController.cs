@@ -82,7 +82,7 @@ namespace NORLENIA.Data.Controllers
                     break;
             }
             int pageIndex = page.HasValue ? (int)page - 1 : 0;
-            return View(ImageList().ToList<ImageMaketing>().ToPagedList(pageIndex, defaultPageSize));
+            return View(ImageList().ToPagedList(pageIndex, defaultPageSize));
         }
 
         [AdminAuthorize]
@@ -248,7 +248,6 @@ namespace NORLENIA.Data.Controllers
                     image.Title = model.Title;
                     // OrderID is not copied from the model on this path; TryUpdateModel below
                     // binds matching request values onto the entity.
-                    image.Id = image.Id;
                     image.Description = model.Description;
                     image.Status = model.Status;
                     image.ImageUrl = model.ImageUrl;
@@ -318,10 +317,10 @@ namespace NORLENIA.Data.Controllers
                 }
 
 
-                ImageMaketing mode = imageRepository.GetById(model.Id);
-                if (mode == null) return HttpNotFound();
+                ImageMaketing image = imageRepository.GetById(model.Id);
+                if (image == null) return HttpNotFound();
                 // Binding excludes ImageUrl, so without a new file the stored image stays.
-                model.ImageUrl = imageurl ?? mode.ImageUrl;
+                model.ImageUrl = imageurl ?? image.ImageUrl;
                 
                 if (model.ImageUrl == null)
                 {
@@ -329,11 +328,11 @@ namespace NORLENIA.Data.Controllers
                     return View(model);
                 }
                 // The stored row takes every field from the form.
-                mode.Title = model.Title;
-                mode.ImageUrl = model.ImageUrl;
-                mode.Description = model.Description;
-                mode.Status = model.Status;
-                mode.OrderID = model.OrderId;
+                image.Title = model.Title;
+                image.ImageUrl = model.ImageUrl;
+                image.Description = model.Description;
+                image.Status = model.Status;
+                image.OrderID = model.OrderId;
                 imageRepository.SaveChanges();
                 SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
             }

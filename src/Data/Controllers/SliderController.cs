@@ -29,8 +29,7 @@ namespace NORLENIA.Data.Controllers
         }
         private IList<News_Slider> SliderList()
         {
-            IList<News_Slider> query = sliderRepository.GetAll().ToList();
-            return query;
+            return sliderRepository.GetAll().ToList();
         }
 
 
@@ -59,11 +58,11 @@ namespace NORLENIA.Data.Controllers
                     {
                         foreach (string val in btrap_checkitem)
                         {
-                            News_Slider clnews = sliderRepository.GetById(ConvertType.ToInt(val));
-                            if (clnews != null)
+                            News_Slider slider = sliderRepository.GetById(ConvertType.ToInt(val));
+                            if (slider != null)
                             {
-                                TryUpdateModel(clnews);
-                                sliderRepository.Delete(clnews);
+                                TryUpdateModel(slider);
+                                sliderRepository.Delete(slider);
                                 sliderRepository.SaveChanges();
                             }
                         }

@@ -76,7 +76,7 @@ namespace NORLENIA.Data.Controllers
                     break;
             }
             int pageIndex = page.HasValue ? (int)page - 1 : 0;
-            return View(VideoList().ToList<VideoMaketing>().ToPagedList(pageIndex, defaultPageSize));
+            return View(VideoList().ToPagedList(pageIndex, defaultPageSize));
         }
         [AdminAuthorize]
         [HttpGet]
@@ -132,7 +132,7 @@ namespace NORLENIA.Data.Controllers
                 ModelState.Clear();
                 if (model.Id == 0)
                 {
-                    VideoMaketing image = new VideoMaketing
+                    VideoMaketing video = new VideoMaketing
                     {
                         Id = model.Id,
                         YoutubeUrl = model.YoutubeUrl,
@@ -142,21 +142,21 @@ namespace NORLENIA.Data.Controllers
                         Status = model.Status,
                         ShowPathHome = model.ShowPathHome
                     };
-                    videoRepository.Add(image);
+                    videoRepository.Add(video);
                     videoRepository.SaveChanges();
-                    model.Id = image.Id;
+                    model.Id = video.Id;
                     SuccessNotification(Translate.T("app.validate.message", "Insert success!"), true);
                 }
                 else
                 {
-                    VideoMaketing image = videoRepository.GetById(model.Id);
-                    if (image == null) return HttpNotFound();
-                    image.YoutubeUrl = model.YoutubeUrl;
-                    image.Description = model.Description;
-                    image.OrderID = model.OrderId;
-                    image.ImageUrl = model.ImageUrl;
-                    image.Status = model.Status;
-                    image.ShowPathHome = model.ShowPathHome;
+                    VideoMaketing video = videoRepository.GetById(model.Id);
+                    if (video == null) return HttpNotFound();
+                    video.YoutubeUrl = model.YoutubeUrl;
+                    video.Description = model.Description;
+                    video.OrderID = model.OrderId;
+                    video.ImageUrl = model.ImageUrl;
+                    video.Status = model.Status;
+                    video.ShowPathHome = model.ShowPathHome;
                     videoRepository.SaveChanges();
                     SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
                 }
@@ -210,7 +210,7 @@ namespace NORLENIA.Data.Controllers
                     ResetShowTrangIndex();
                 if (model.Id == 0)
                 {
-                    VideoMaketing image = new VideoMaketing
+                    VideoMaketing video = new VideoMaketing
                     {
                         Id = model.Id,
                         YoutubeUrl = model.YoutubeUrl,
@@ -220,24 +220,23 @@ namespace NORLENIA.Data.Controllers
                         Status = model.Status,
                         ShowPathHome = model.ShowPathHome
                     };
-                    videoRepository.Add(image);
+                    videoRepository.Add(video);
                     videoRepository.SaveChanges();
-                    model.Id = image.Id;
+                    model.Id = video.Id;
                     SuccessNotification(Translate.T("app.validate.message", "Insert success!"), true);
                 }
                 else
                 {
-                    VideoMaketing image = videoRepository.GetById(model.Id);
-                    if (image == null) return HttpNotFound();
-                    image.YoutubeUrl = model.YoutubeUrl;
-                    image.Id = image.Id;
-                    image.Description = model.Description;
-                    image.Status = model.Status;
-                    image.ImageUrl = model.ImageUrl;
-                    image.ShowPathHome = model.ShowPathHome;
+                    VideoMaketing video = videoRepository.GetById(model.Id);
+                    if (video == null) return HttpNotFound();
+                    video.YoutubeUrl = model.YoutubeUrl;
+                    video.Description = model.Description;
+                    video.Status = model.Status;
+                    video.ImageUrl = model.ImageUrl;
+                    video.ShowPathHome = model.ShowPathHome;
                     // OrderID is not copied explicitly; TryUpdateModel binds matching request
                     // values onto the loaded entity.
-                    TryUpdateModel(image);
+                    TryUpdateModel(video);
                     videoRepository.SaveChanges();
                     SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
                 }
@@ -303,10 +302,10 @@ namespace NORLENIA.Data.Controllers
                     imageurl = string.Format("{0}/{1}", folderName, fileName);
                 }
 
-                var mode = videoRepository.GetById(model.Id);
-                if (mode == null) return HttpNotFound();
+                var video = videoRepository.GetById(model.Id);
+                if (video == null) return HttpNotFound();
                 // ImageUrl is excluded from binding, so without a new upload the stored one stays.
-                model.ImageUrl = imageurl ?? mode.ImageUrl;
+                model.ImageUrl = imageurl ?? video.ImageUrl;
                 
                 if (model.ImageUrl == null)
                 {
@@ -317,12 +316,12 @@ namespace NORLENIA.Data.Controllers
                 // flag from the form.
                 if (model.ShowPathHome)
                     ResetShowTrangIndex();
-                mode.YoutubeUrl = model.YoutubeUrl;
-                mode.ImageUrl = model.ImageUrl;
-                mode.Description = model.Description;
-                mode.Status = model.Status;
-                mode.ShowPathHome = model.ShowPathHome;
-                mode.OrderID = model.OrderId;
+                video.YoutubeUrl = model.YoutubeUrl;
+                video.ImageUrl = model.ImageUrl;
+                video.Description = model.Description;
+                video.Status = model.Status;
+                video.ShowPathHome = model.ShowPathHome;
+                video.OrderID = model.OrderId;
                 videoRepository.SaveChanges();
                 SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
             }

@@ -45,11 +45,11 @@ namespace NORLENIA.Data.Controllers
                     {
                         foreach (string item in btrap_checkitem)
                         {
-                            var objTag = ymRepository.GetById(Convert.ToInt32(item));
-                            if (objTag != null)
+                            var objYM = ymRepository.GetById(Convert.ToInt32(item));
+                            if (objYM != null)
                             {
-                                TryUpdateModel(objTag);
-                                ymRepository.Delete(objTag);
+                                TryUpdateModel(objYM);
+                                ymRepository.Delete(objYM);
                                 ymRepository.SaveChanges();
                             }
                         }
@@ -58,7 +58,7 @@ namespace NORLENIA.Data.Controllers
                     break;
             }
             var pageNumber = page.HasValue ? page.Value - 1 : 0;
-            return View(YmList().ToList().ToPagedList(pageNumber, defaultPageSize));
+            return View(YmList().ToPagedList(pageNumber, defaultPageSize));
         }
 
         [HttpGet]
@@ -147,7 +147,6 @@ namespace NORLENIA.Data.Controllers
                     var objYM = ymRepository.GetById(model.Id);
                     if (objYM == null) return HttpNotFound();
                     objYM.YM = model.YM;
-                    objYM.Id = objYM.Id;
                     objYM.DescriptionEn = model.DescriptionEN;
                     objYM.Description = model.Description;
                     objYM.Status = model.Status;
@@ -188,7 +187,7 @@ namespace NORLENIA.Data.Controllers
             if (ModelState.IsValid)
             {
                 ModelState.Clear();
-                var objYmMail = new NORLENIA.Data.Models.SuportOnline_YM()
+                var objYM = new NORLENIA.Data.Models.SuportOnline_YM()
                 {
                     Id = model.Id,
                     YM = model.YM,
@@ -198,7 +197,7 @@ namespace NORLENIA.Data.Controllers
                     NickType = "YM",
                     OrderId = model.OrderId
                 };
-                ymRepository.Update(objYmMail);
+                ymRepository.Update(objYM);
                 ymRepository.SaveChanges();
                 SuccessNotification(Translate.T("app.validate.message", "Update success!"), true);
             }

@@ -54,8 +54,7 @@ namespace NORLENIA.MVC.NET
 
             strmenu = "<ul class='ul'>" + strmenu + "</ul>";
 
-            var mvcName = System.Web.Mvc.MvcHtmlString.Create(strmenu);
-            return mvcName;
+            return System.Web.Mvc.MvcHtmlString.Create(strmenu);
         }
 
         public static MvcHtmlString HtmlBuildLeftMenu(this System.Web.Mvc.HtmlHelper helper)
@@ -63,11 +62,11 @@ namespace NORLENIA.MVC.NET
             string strmenu = null;
             int idSanPham = Globals.CurrentCulture == "vi-VN" ? AppGlobalModel.Instance.IDSanPham_vn : AppGlobalModel.Instance.IDSanPham_en;
 
-            var listArticles = (from tin1 in new ArticlesRepository().getAlls()
-                                join dm in new CategoriesRepository().getAlls() on tin1.CateID equals (int?)dm.CategoryID
+            var listArticles = (from tin in new ArticlesRepository().getAlls()
+                                join dm in new CategoriesRepository().getAlls() on tin.CateID equals dm.CategoryID
                                 orderby dm.OrderID
-                                where tin1.IsApproved == true && tin1.MenuID == idSanPham && tin1.StatusID == 3
-                                select tin1).ToList();
+                                where tin.IsApproved == true && tin.MenuID == idSanPham && tin.StatusID == 3
+                                select tin).ToList();
 
             foreach (var item in listArticles)
             {
@@ -85,8 +84,7 @@ namespace NORLENIA.MVC.NET
 
             strmenu = "<ul class='ul-catalog'>" + strmenu + "</ul>";
 
-            var mvcName = System.Web.Mvc.MvcHtmlString.Create(strmenu);
-            return mvcName;
+            return System.Web.Mvc.MvcHtmlString.Create(strmenu);
         }
 
         public static MvcHtmlString HtmlFancybox(this System.Web.Mvc.HtmlHelper helper)
@@ -127,7 +125,7 @@ namespace NORLENIA.MVC.NET
                 "    <script>" +
                 " var map;" +
                 " var TILE_SIZE = 256;" +
-                " var chicago = new google.maps.LatLng(" + toado + ");" +
+                " var companyPosition = new google.maps.LatLng(" + toado + ");" +
                 " function bound(value, opt_min, opt_max) {" +
                 " if (opt_min != null) value = Math.max(value, opt_min);" +
                 " if (opt_max != null) value = Math.min(value, opt_max);" +
@@ -169,7 +167,7 @@ namespace NORLENIA.MVC.NET
                 " function createInfoWindowContent() {" +
                 " var numTiles = 1 << map.getZoom();" +
                 " var projection = new MercatorProjection();" +
-                " var worldCoordinate = projection.fromLatLngToPoint(chicago);" +
+                " var worldCoordinate = projection.fromLatLngToPoint(companyPosition);" +
                 " var pixelCoordinate = new google.maps.Point(" +
                 " worldCoordinate.x * numTiles," +
                 " worldCoordinate.y * numTiles);" +
@@ -183,13 +181,13 @@ namespace NORLENIA.MVC.NET
                 " function initialize() {" +
                 "  var mapOptions = {" +
                 " zoom: 15," +
-                " center: chicago" +
+                " center: companyPosition" +
                 " };" +
                 " map = new google.maps.Map(document.getElementById('" + HttpUtility.JavaScriptStringEncode(id) + "')," +
                 "   mapOptions);" +
                 " var coordInfoWindow = new google.maps.InfoWindow();" +
                 " coordInfoWindow.setContent(createInfoWindowContent());" +
-                " coordInfoWindow.setPosition(chicago);" +
+                " coordInfoWindow.setPosition(companyPosition);" +
                 " coordInfoWindow.open(map);" +
                 "  google.maps.event.addListener(map, 'zoom_changed', function() {" +
                 "   coordInfoWindow.setContent(createInfoWindowContent());" +
