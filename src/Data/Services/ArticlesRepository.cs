@@ -38,8 +38,7 @@ namespace NORLENIA.Data.Services
             int count = ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture).Count();
             if (count != 0)
             {
-                var id = ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture).Max(l => l.OrderId);
-                return ConvertType.ToInt(id) + 1;
+                return ConvertType.ToInt(ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture).Max(l => l.OrderId)) + 1;
             }
             else return 0;
         }
@@ -53,8 +52,7 @@ namespace NORLENIA.Data.Services
             int count = ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture).Count();
             if (count != 0)
             {
-                var id = ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture && p.StatusID == 3).Count();
-                return id;
+                return ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture && p.StatusID == 3).Count();
             }
             else return 0;
         }
@@ -64,8 +62,7 @@ namespace NORLENIA.Data.Services
             int count = ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture).Count();
             if (count != 0)
             {
-                var id = ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture && p.StatusID == 4).Count();
-                return id;
+                return ObjectContext.News_Articles.Where(p => p.CultureId == Globals.CurrentCulture && p.StatusID == 4).Count();
             }
             else return 0;
         }
@@ -76,32 +73,32 @@ namespace NORLENIA.Data.Services
         public List<string> getPathArticles()
         {
             var articles = ObjectContext.News_Articles.Where(p => p.StatusID == 3);
-            List<string> m = new List<string>();
+            List<string> paths = new List<string>();
             foreach (News_Articles a in articles)
             {
-                m.Add(string.Format("/m{0}/c{1}/t{2}/{3}.html", a.MenuID, a.CateID, a.ArticleID, a.Title.StripDiacritics()));
+                paths.Add(string.Format("/m{0}/c{1}/t{2}/{3}.html", a.MenuID, a.CateID, a.ArticleID, a.Title.StripDiacritics()));
             }
-            return m;
+            return paths;
         }
         public List<string> getPathArticles(int m)
         {
             var articles = ObjectContext.News_Articles.Where(p => p.MenuID == m && p.StatusID == 3 && p.CultureId == Globals.CurrentCulture);
-            List<string> ms = new List<string>();
+            List<string> paths = new List<string>();
             foreach (News_Articles a in articles)
             {
-                ms.Add(string.Format("/m{0}/c{1}/t{2}/{3}.html", a.MenuID, a.CateID, a.ArticleID, a.Title.StripDiacritics()));
+                paths.Add(string.Format("/m{0}/c{1}/t{2}/{3}.html", a.MenuID, a.CateID, a.ArticleID, a.Title.StripDiacritics()));
             }
-            return ms;
+            return paths;
         }
         public List<string> getPathArticles(int m, int c)
         {
             var articles = ObjectContext.News_Articles.Where(p => p.MenuID == m && p.CateID == c && p.StatusID == 3 && p.CultureId == Globals.CurrentCulture);
-            List<string> ms = new List<string>();
+            List<string> paths = new List<string>();
             foreach (News_Articles a in articles)
             {
-                ms.Add(string.Format("/m{0}/c{1}/t{2}/{3}.html", a.MenuID, a.CateID, a.ArticleID, a.Title.StripDiacritics()));
+                paths.Add(string.Format("/m{0}/c{1}/t{2}/{3}.html", a.MenuID, a.CateID, a.ArticleID, a.Title.StripDiacritics()));
             }
-            return ms;
+            return paths;
         }
 
         /// <summary>

@@ -11,8 +11,7 @@ namespace NORLENIA.Data.Services
         /// </summary>
         public Data.Models.Sys_fancyBox GetById(int Id)
         {
-            var fancy = ObjectContext.Sys_fancyBox.SingleOrDefault(o => o.id == Id);
-            return fancy;
+            return ObjectContext.Sys_fancyBox.SingleOrDefault(o => o.id == Id);
         }
     }
 }

@@ -13,8 +13,7 @@ namespace NORLENIA.Data.Services
         /// </summary>
         public Data.Models.ImageMaketing GetById(int Id)
         {
-            var image = ObjectContext.ImageMaketings.SingleOrDefault(o => o.Id == Id);
-            return image;
+            return ObjectContext.ImageMaketings.SingleOrDefault(o => o.Id == Id);
         }
         /// <summary>
         /// Next display order is one past the current maximum, so rows with OrderID 0..4 give 5; an

@@ -11,8 +11,7 @@ namespace NORLENIA.Data.Services
         /// </summary>
         public Data.Models.Sys_Route GetById(int Id)
         {
-            var route = ObjectContext.Sys_Route.SingleOrDefault(o => o.Id == Id);
-            return route;
+            return ObjectContext.Sys_Route.SingleOrDefault(o => o.Id == Id);
         }
     }
 }

@@ -14,17 +14,13 @@ namespace NORLENIA.Data.Services
         /// </summary>
         public List<Sys_SourceMessage> MissingByCategory(string language, string category)
         {
-            IMessageRepository _messageRepository;
-            _messageRepository = new MessageRepository();
             // A source counts as translated when a message in this language carries the same ID.
-            var messageList = _messageRepository.GetByLanguage(language);
+            var messageList = new MessageRepository().GetByLanguage(language);
             return GetAll().Where(o => o.Category == category && !messageList.Contains(o.ID)).ToList();
         }
         public List<Sys_SourceMessage> Missing(string language)
         {
-            IMessageRepository _messageRepository;
-            _messageRepository = new MessageRepository();
-            var messageList = _messageRepository.GetByLanguage(language);
+            var messageList = new MessageRepository().GetByLanguage(language);
             return GetAll().Where(o => !messageList.Contains(o.ID)).ToList();
         }
         public IQueryable<Sys_SourceMessage> MessageList(string language)
@@ -33,7 +29,7 @@ namespace NORLENIA.Data.Services
             return (from s in ObjectContext.Sys_SourceMessage.Include("Messages")
                     join m in ObjectContext.Sys_Message on s.ID equals m.ID
                     where m.Language == language
-                    select s) as IQueryable<Sys_SourceMessage>;
+                    select s);
         }
         /// <summary>
         /// Rows are anonymous, pairing each source text with its translation.

@@ -13,8 +13,7 @@ namespace NORLENIA.Data.Services
         /// </summary>
         public Data.Models.SuportOnline_YM GetById(int Id)
         {
-            var model = ObjectContext.SuportOnline_YM.SingleOrDefault(o => o.Id == Id);
-            return model;
+            return ObjectContext.SuportOnline_YM.SingleOrDefault(o => o.Id == Id);
         }
         /// <summary>
         /// Next display order is one past the current maximum OrderId, so 7 gives 8; an empty table

@@ -13,8 +13,7 @@ namespace NORLENIA.Data.Services
         /// </summary>
         public Data.Models.VideoMaketing GetById(int Id)
         {
-            var video = ObjectContext.VideoMaketings.SingleOrDefault(o => o.Id == Id);
-            return video;
+            return ObjectContext.VideoMaketings.SingleOrDefault(o => o.Id == Id);
         }
         /// <summary>
         /// Next display order is one past the current maximum, so rows with OrderID 0..4 give 5; an

@@ -21,10 +21,8 @@ namespace System.Web
         /// </summary>
         static Translate()
 		{
-            sourceMessage = null; 
-            messageTranslation = null;
-			if (sourceMessage == null) sourceMessage = new SourceMessageRepository();
-            if (messageTranslation == null) messageTranslation = new MessageRepository();
+            sourceMessage = new SourceMessageRepository();
+            messageTranslation = new MessageRepository();
         }
 
         /// <summary>

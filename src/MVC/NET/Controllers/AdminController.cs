@@ -31,9 +31,7 @@ namespace NORLENIA.MVC.NET.Controllers
 
         public ActionResult Settings()
         {
-            var data = AppGlobalModel.Instance;
-
-            return View(data);
+            return View(AppGlobalModel.Instance);
         }
 
         [HttpPost, ValidateInput(false), ValidateAntiForgeryToken]
