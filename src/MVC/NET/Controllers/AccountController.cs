@@ -55,21 +55,21 @@ namespace NORLENIA.MVC.NET.Controllers
 
         public ActionResult UpdateProfile()
         {
-            using (SqlConnection a = new SqlConnection(ConfigurationManager.ConnectionStrings["ProjectManagementSystem"].ConnectionString))
+            using (SqlConnection connection = new SqlConnection(ConfigurationManager.ConnectionStrings["ProjectManagementSystem"].ConnectionString))
             {
-                a.Open();
-                SqlCommand cmm = new SqlCommand("select * from TEMPPHUONG1", a);
-                SqlDataReader dr = cmm.ExecuteReader();
-                while(dr.Read())
+                connection.Open();
+                SqlCommand command = new SqlCommand("select * from TEMPPHUONG1", connection);
+                SqlDataReader reader = command.ExecuteReader();
+                while(reader.Read())
                 {
-                    var u = NORLENIA.MVC.NET.Models.UserProfile.GetUserProfile(dr["username"].ToString());
+                    var u = NORLENIA.MVC.NET.Models.UserProfile.GetUserProfile(reader["username"].ToString());
                     if(u != null)
                     {
-                        u.ZoneID = int.Parse(dr["position"].ToString());
+                        u.ZoneID = int.Parse(reader["position"].ToString());
                         u.Save();
                     }
                 }
-                a.Close();
+                connection.Close();
             }
             return View("hello world");
         }
@@ -471,11 +471,11 @@ namespace NORLENIA.MVC.NET.Controllers
         {
             string[] arrRole = Roles.GetAllRoles();
 
-            foreach (string a in arrRole)
+            foreach (string roleName in arrRole)
             {
-                RoleViewModel o = new NORLENIA.Data.ViewModels.RoleViewModel();
-                o.RoleName = a;
-                yield return o;
+                RoleViewModel role = new NORLENIA.Data.ViewModels.RoleViewModel();
+                role.RoleName = roleName;
+                yield return role;
             }
 
         }
@@ -599,7 +599,7 @@ namespace NORLENIA.MVC.NET.Controllers
         protected IEnumerable<PermissionViewModel> GetAppActionMethods()
         {
             // update action
-            var a = new List<PermissionViewModel>();
+            var actions = new List<PermissionViewModel>();
             // get all type of controller
             foreach (var t in Assembly.LoadFile(Assembly.GetExecutingAssembly().Location).GetTypes().Where(t => typeof(Controller).IsAssignableFrom(t)))
             {
@@ -609,14 +609,14 @@ namespace NORLENIA.MVC.NET.Controllers
                     string controller = t.Name.Replace("Controller", "");
 
                     // if not exist in database, add to view
-                    if (a.SingleOrDefault(o => o.Controller == controller && o.Action == method.Name) == null && appActionRepository.GetAction(controller, method.Name) == null)
+                    if (actions.SingleOrDefault(o => o.Controller == controller && o.Action == method.Name) == null && appActionRepository.GetAction(controller, method.Name) == null)
                     {
-                        a.Add(new PermissionViewModel { Controller = t.Name.Replace("Controller", ""), Action = method.Name });
+                        actions.Add(new PermissionViewModel { Controller = controller, Action = method.Name });
                     }
                 }
             }
 
-            return a;
+            return actions;
         }
         [GridAction]
         [AdminAuthorize]
@@ -657,14 +657,12 @@ namespace NORLENIA.MVC.NET.Controllers
             var list = appActionRepository.GetAll();
             foreach (var a in list)
             {
-                AppRoleAction ab = roleActions.SingleOrDefault(o => o.ActionId == a.ID);
-                bool b = false;
-                if (ab != null) b = true;
+                AppRoleAction roleAction = roleActions.SingleOrDefault(o => o.ActionId == a.ID);
                 selectedList.Add(new PermissionViewModel
                 {
                     Action = a.Action,
                     Controller = a.Controller,
-                    Selected = b,
+                    Selected = roleAction != null,
                     ID = a.ID,
                     ControllerDescription = a.ControllerDescription,
                     ActionDescription = a.ActionDescription

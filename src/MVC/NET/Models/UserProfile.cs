@@ -82,12 +82,12 @@ namespace NORLENIA.MVC.NET.Models
             // instead of this user's own.
             if (EmployeeID == "520024")
             {
-                var tdt = GetUserProfile("sales.manager@company.example");
+                var salesManager = GetUserProfile("sales.manager@company.example");
                 foreach (var user in allUsers)
                 {
                     var memUser = (MembershipUser)user;
                     var userProfile = GetUserProfile(memUser.UserName);
-                    if (userProfile.ManagerId == tdt.UserName)
+                    if (userProfile.ManagerId == salesManager.UserName)
                     {
                         listEmp.Add(userProfile);                        
                     }
@@ -135,7 +135,7 @@ namespace NORLENIA.MVC.NET.Models
         /// Same as GetUserList(role), but also drops users with no membership record and copies
         /// their IsApproved flag onto the profile.
         /// </summary>
-        public static List<UserProfile> GetUserList2(string role)
+        public static List<UserProfile> GetUserListWithApproval(string role)
         {
             List<UserProfile> lUsers = new List<UserProfile>();
             var allUserName = Roles.GetUsersInRole(role);
@@ -211,8 +211,8 @@ namespace NORLENIA.MVC.NET.Models
             }
 
             var lAllUsers = new List<UserProfile>();
-            var countries = Membership.GetAllUsers();
-            foreach (MembershipUser user in countries)
+            var members = Membership.GetAllUsers();
+            foreach (MembershipUser user in members)
             {
                 UserProfile pUser = GetUserProfile(user.UserName);
                 pUser.IsApproved = user.IsApproved;
@@ -276,8 +276,8 @@ namespace NORLENIA.MVC.NET.Models
             if (allUsers == null)
             {
                 allUsers = new List<UserProfile>();
-                var countries = Membership.GetAllUsers();
-                foreach (MembershipUser user in countries)
+                var members = Membership.GetAllUsers();
+                foreach (MembershipUser user in members)
                 {
                     UserProfile pUser = GetUserProfile(user.UserName);
                     pUser.IsApproved = user.IsApproved;
