@@ -11,11 +11,8 @@ using NORLENIA.Data.ObjectContextManagement;
 using NORLENIA.Utils;
 using MvcPaging;
 
-using System.Web.Mvc;
 using System.Web;
-using NORLENIA.Data.Models;
 using System.Web.Security;
-using NORLENIA.Data.Interfaces;
 
 
 namespace NORLENIA.Data.Controllers

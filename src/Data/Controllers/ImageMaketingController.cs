@@ -9,16 +9,12 @@ using NORLENIA.Web.FrameWork.Controllers;
 using NORLENIA.MVC.NET.Models;
 using System.IO;
 using System.Drawing.Imaging;
-using NORLENIA.Data.Models;
 using NORLENIA.Utils;
 using MvcPaging;
 using MvcMultiButtonSampleApp;
 
-using System.Web.Mvc;
 using System.Web;
-using NORLENIA.Data.Models;
 using System.Web.Security;
-using NORLENIA.Data.Interfaces;
 
 using NORLENIA.Data.ObjectContextManagement;
 

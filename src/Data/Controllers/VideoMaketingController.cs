@@ -13,11 +13,8 @@ using NORLENIA.Utils;
 using MvcPaging;
 using MvcMultiButtonSampleApp;
 
-using System.Web.Mvc;
 using System.Web;
-using NORLENIA.Data.Models;
 using System.Web.Security;
-using NORLENIA.Data.Interfaces;
 
 using NORLENIA.Data.ObjectContextManagement;
 
