@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Sign-in, users, roles and permissions of the back office (B1 to B6).
+    /// Sign-in, users, roles and permissions of the back office.
     /// </summary>
     [Collection("site")]
     public class AccountTests

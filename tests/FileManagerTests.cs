@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The file manager (B18): its connector, /FileManager/Process, over the site's upload folder.
+    /// The file manager: its connector, /FileManager/Process, over the site's upload folder.
     /// </summary>
     [Collection("site")]
     public class FileManagerTests

@@ -7,8 +7,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The public site. Its content is made with SQL: the back-office screens that make it are
-    /// another helper's, and tests may not depend on each other.
+    /// The public site. Its content is made with SQL, so that these tests depend neither on the
+    /// back-office screens that make it nor on each other.
     /// </summary>
     [Collection("site")]
     public class FrontendTests

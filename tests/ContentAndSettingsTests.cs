@@ -12,11 +12,11 @@ namespace Tests
     /// Back-office content screens: dashboard, articles, categories, menus, site settings, products.
     /// </summary>
     [Collection("site")]
-    public class ContentTestsA
+    public class ContentAndSettingsTests
     {
         private readonly SiteFixture site;
 
-        public ContentTestsA(SiteFixture site)
+        public ContentAndSettingsTests(SiteFixture site)
         {
             this.site = site;
         }

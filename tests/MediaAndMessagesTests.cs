@@ -8,15 +8,15 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Back-office content screens B11 to B16: slider, popup, support nicks, mailbox, marketing
-    /// images and videos, driven through their forms with real multipart uploads.
+    /// Back-office content screens: slider, popup, support nicks, mailbox, marketing images and
+    /// videos, driven through their forms with real multipart uploads.
     /// </summary>
     [Collection("site")]
-    public class ContentTestsB
+    public class MediaAndMessagesTests
     {
         private readonly SiteFixture site;
 
-        public ContentTestsB(SiteFixture site)
+        public MediaAndMessagesTests(SiteFixture site)
         {
             this.site = site;
         }
